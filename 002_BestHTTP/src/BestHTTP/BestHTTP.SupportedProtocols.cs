@@ -1,0 +1,11 @@
+namespace BestHTTP
+{
+	/// <summary>
+	/// Lists the protocols the library's connections handle.
+	/// </summary>
+	internal enum SupportedProtocols
+	{
+		HTTP,
+		WebSocket
+	}
+}

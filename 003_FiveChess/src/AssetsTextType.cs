@@ -1,0 +1,58 @@
+/// <summary>
+/// Keys for on-screen texts. None comes first so that a default or unset value points at no text.
+/// </summary>
+public enum AssetsTextType
+{
+    None,
+    TxtLoadingPercent,
+    TxtLoadingMainTip,
+    TxtLoadingTips,
+    TxtLoadingBarBg,
+    TxtLoadingBarFr,
+    TxtMainGradeChoose,
+    TxtMainSimple,
+    TxtMainMedium,
+    TxtMainDificult,
+    TxtMainColorChoose,
+    TxtMainBlackChoose,
+    TxtMainWhiteChoose,
+    TxtMainSuccessively,
+    TxtMainBefore,
+    TxtMainAfter,
+    TxtMainStart,
+    TxtStartPlayerStyle,
+    TxtStartPlayerSteps,
+    TxtStartChessName,
+    TxtStartCountdown,
+    TxtStartAIStyle,
+    TxtStartAISteps,
+    TxtStartAIChessName,
+    TxtStartAITipStyle,
+    TxtStartBackName,
+    TxtStartConfirmName,
+    TxtStartGiveupName,
+    TxtThreeEffect,
+    TxtFourEffect,
+    TxtBackTip,
+    TxtBackOk,
+    TxtBackCancel,
+    TxtGiveupTip,
+    TxtGiveupOk,
+    TxtGiveupCancel,
+    TxtSettlementVictoryHome,
+    TxtSettlementFailureHome,
+    TxtSettlementDogfallHome,
+    TxtSettlementVictoryRestart,
+    TxtSettlementFailureRestart,
+    TxtSettlementDogfallRestart,
+    TxtSettlementVictoryTip,
+    TxtSettlementFailureTip,
+    TxtSettlementDogfallTip,
+    TxtSettlementVictoryName,
+    TxtSettlementFailureName,
+    TxtSettlementDogfallName,
+    /// <summary>
+    /// Sits after every screen's entries rather than in a screen group.
+    /// </summary>
+    BasicName
+}
