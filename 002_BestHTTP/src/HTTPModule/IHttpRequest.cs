@@ -1,0 +1,9 @@
+namespace HTTPModule
+{
+    public interface IHttpRequest
+    {
+        void Send();
+
+        void Abort();
+    }
+}

@@ -1,0 +1,9 @@
+namespace MqttModule
+{
+    public enum MqttSslProtocols
+    {
+        None,
+        SSLv3,
+        TLSv1_0
+    }
+}

@@ -1,0 +1,4 @@
+namespace MqttModule
+{
+    public delegate void WriteTrace(string format, params object[] args);
+}
