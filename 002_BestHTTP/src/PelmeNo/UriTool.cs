@@ -7,6 +7,7 @@ namespace PelmeNo
 {
     public class UriTool
     {
+        static UriTool() => Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         /// <summary>
         /// Parses a query string into a case-insensitive collection, URL-decoding keys and values
         /// with detected encoding.

@@ -1,0 +1,29 @@
+using System.Threading.Tasks;
+using PelmeNo;
+using Xunit;
+
+namespace Tests.BestHTTP
+{
+    public class PelmeNoTests
+    {
+        [Fact]
+        public void GetQueryString_DecodesUtf8AndGb2312AndKeepsItsRules()
+        {
+            var query = UriTool.GetQueryString("?name=%E4%BD%A0%E5%A5%BD&gb=%C4%E3%BA%C3&expr=a=b&=skip&k=1&K=2");
+
+            Assert.Equal("你好", query["name"]);
+            Assert.Equal("你好", query["gb"]);
+            Assert.Equal("a=b", query["expr"]);
+            Assert.Equal("2", query["k"]);
+            Assert.Equal(4, query.Count);
+        }
+
+        [Fact]
+        public void ThreadPoolManager_RunsCallbackWithParameter()
+        {
+            var got = new TaskCompletionSource<object>();
+            ThreadPoolManager.Instance.Create(p => got.SetResult(p), "param");
+            Assert.Equal("param", got.Task.Wait(5000) ? got.Task.Result : null);
+        }
+    }
+}
