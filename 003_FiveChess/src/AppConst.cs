@@ -1,4 +1,4 @@
-using Context;
+using NDPluginsKit.Context;
 using System;
 using System.IO;
 using UnityEngine;

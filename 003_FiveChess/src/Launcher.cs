@@ -134,7 +134,7 @@ public class Launcher : MonoBehaviour
                         // The bundle is only published when ServerConfig.json exists and arguments
                         // were given; otherwise bundle reads return empty strings.
                         ApplicationContext.Instance.SetBundle(bundle);
-                        Authorization.Instance.Init(args.AccessToken, args.MacKey, time, DateTime.Now);
+                        VLAuthorization.Authorization.Instance.Init(args.AccessToken, args.MacKey, time, DateTime.Now);
                     }
                     Debug.Log("==========> beatSeconds: 60");
                     _isGameSdk = true;

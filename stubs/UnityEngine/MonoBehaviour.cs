@@ -17,11 +17,7 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         internal float? until;
@@ -89,29 +85,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-                coroutines.Remove(routine);
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in coroutines)
-            {
-                c.done = true;
-            }
-            coroutines.Clear();
-        }
-
         public void Invoke(string methodName, float time)
         {
             invokes.Add((methodName, Time.time + time, -1f));
@@ -122,19 +95,9 @@ namespace UnityEngine
             invokes.Add((methodName, Time.time + time, repeatRate));
         }
 
-        public void CancelInvoke()
-        {
-            invokes.Clear();
-        }
-
         public void CancelInvoke(string methodName)
         {
             invokes.RemoveAll(i => i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return invokes.Any(i => i.method == methodName);
         }
 
         internal void RunInvokes()
@@ -193,7 +156,6 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            Time.frameCount++;
             List<MonoBehaviour> live = Live();
             foreach (MonoBehaviour mb in live.Where(b => !b.started))
             {

@@ -13,11 +13,6 @@ namespace UnityEngine
         None = 0,
         HideInHierarchy = 1,
         HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
@@ -49,11 +44,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            Destroy(obj);
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             Destroy(obj);
@@ -61,34 +51,21 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)CloneObject(original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)CloneObject(original, parent);
+            return (T)CloneObject(original);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T clone = (T)CloneObject(original, null);
-            Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-            if (t != null)
+            T clone = (T)CloneObject(original);
+            if (clone is GameObject go)
             {
-                t.position = position;
-                t.rotation = rotation;
+                go.transform.position = position;
+                go.transform.rotation = rotation;
             }
             return clone;
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T clone = Instantiate(original, position, rotation);
-            ((clone as GameObject)?.transform ?? (clone as Component)?.transform)?.SetParent(parent, true);
-            return clone;
-        }
-
-        static Object CloneObject(Object original, Transform parent)
+        static Object CloneObject(Object original)
         {
             if (original == null)
             {
@@ -96,12 +73,7 @@ namespace UnityEngine
             }
             if (original is GameObject go)
             {
-                return go.Clone(parent);
-            }
-            if (original is Component c)
-            {
-                GameObject copy = c.gameObject.Clone(parent);
-                return copy.GetComponent(c.GetType());
+                return go.Clone(null);
             }
             Object o = (Object)original.MemberwiseClone();
             o.name = original.name + "(Clone)";
@@ -141,21 +113,11 @@ namespace UnityEngine
             }
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         public Transform transform { get; }
 
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
-
-        public GameObject gameObject => this;
 
         public bool activeSelf => activeSelfValue;
 
@@ -179,12 +141,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            Component c = (Component)Activator.CreateInstance(type, true);
+            T c = Activator.CreateInstance<T>();
             c.AttachTo(this);
             components.Add(c);
             if (c is MonoBehaviour mb)
@@ -210,16 +167,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return components.OfType<T>().FirstOrDefault();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(type.IsInstanceOfType);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return components.OfType<T>().ToArray();
         }
 
         public T GetComponentInChildren<T>()
@@ -263,23 +210,6 @@ namespace UnityEngine
             lock (all)
             {
                 snapshot = all.ToList();
-            }
-            if (name.Contains("/"))
-            {
-                string[] parts = name.Trim('/').Split('/');
-                foreach (GameObject root in snapshot.Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
-                {
-                    Transform found = root.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (parts.Length == 1)
-                    {
-                        return root;
-                    }
-                    if (found != null && found.gameObject.activeInHierarchy)
-                    {
-                        return found.gameObject;
-                    }
-                }
-                return null;
             }
             return snapshot.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
@@ -365,8 +295,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag => gameObject?.tag;
-
         internal virtual void AttachTo(GameObject owner)
         {
             gameObject = owner;
@@ -382,16 +310,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return gameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()

@@ -13,11 +13,19 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
 
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        public Quaternion rotation { get; set; } = Quaternion.identity;
 
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Vector3 localEulerAngles { get; set; }
+
+        public Vector3 eulerAngles
+        {
+            get => localEulerAngles;
+            set => localEulerAngles = value;
+        }
+
+        public Vector3 forward { get; set; } = Vector3.forward;
 
         public Transform parent
         {
@@ -29,12 +37,6 @@ namespace UnityEngine
         {
             get => parentValue == null ? localPosition : parentValue.position + localPosition;
             set => localPosition = parentValue == null ? value : value - parentValue.position;
-        }
-
-        public Quaternion rotation
-        {
-            get => localRotation;
-            set => localRotation = value;
         }
 
         public int childCount => children.Count;
@@ -61,35 +63,13 @@ namespace UnityEngine
             return children[index];
         }
 
-        public Transform Find(string path)
-        {
-            Transform current = this;
-            foreach (string part in path.Split('/'))
-            {
-                current = current.children.FirstOrDefault(c => c.gameObject.name == part);
-                if (current == null)
-                {
-                    return null;
-                }
-            }
-            return current;
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (parentValue != null)
-            {
-                parentValue.children.Remove(this);
-                parentValue.children.Add(this);
-            }
-        }
-
         internal void CopyValuesFrom(Transform other)
         {
             localPosition = other.localPosition;
-            localRotation = other.localRotation;
+            rotation = other.rotation;
             localScale = other.localScale;
             localEulerAngles = other.localEulerAngles;
+            forward = other.forward;
         }
 
         public IEnumerator GetEnumerator()

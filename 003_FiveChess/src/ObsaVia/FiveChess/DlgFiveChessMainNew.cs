@@ -1,6 +1,5 @@
 using System;
-using Context;
-using NativeDialog;
+using NDPluginsKit.Context;
 using Newtonsoft.Json.Linq;
 using ObsaVia.FiveChess.Game;
 using ObsaVia.FiveChess.Game.MainLoop;
@@ -309,7 +308,7 @@ namespace ObsaVia.FiveChess
                 // result dialog appears.
                 _workCountDownTime = false;
                 PauseOrResumeCountDownTime(true, -1);
-                StartCoroutine(MainLoopBehaviour.Instance().PlayerDefeat());
+                MainLoopBehaviour.Instance().PlayerDefeat();
                 _textPlayerCountDown.text = CurrentCountDownTime + "";
             }
             else
@@ -980,7 +979,7 @@ namespace ObsaVia.FiveChess
         {
             // The track depends on which screen is visible. Callers must switch views first, as
             // GotoMainPage and StartGame do, or the wrong track plays.
-            MainLoopResource.PlayBackgroundAudio(_tStartDialogTransform.gameObject.activeSelf ? AssetsAudioType.AudioMainBackground : AssetsAudioType.AudioStarBackground);
+            MainLoopResource.PlayBackgroundAudio(_tStartDialogTransform.gameObject.activeSelf ? AssetsAudioType.AudioMainBg : AssetsAudioType.AudioStartBg);
         }
 
         #endregion
@@ -1095,7 +1094,7 @@ namespace ObsaVia.FiveChess
             }
             
             var playerChessType = IsBlack ? ChessType.Black : ChessType.White;
-            var firstGo = IsFirst ? FirstGo.Player : FirstGo.Pc;
+            var firstGo = IsFirst ? FirstGo.PlayerFirst : FirstGo.PcFirst;
             // The countdown is set to full and then paused right away. The clock shows the full
             // value but does not run until Restart's callback resumes it, which happens once the
             // opening moves are done.

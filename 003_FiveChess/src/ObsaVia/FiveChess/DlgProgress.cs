@@ -11,6 +11,7 @@ using UnityEditor;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using VLResFactory;
+using Debug = UnityEngine.Debug;
 
 namespace ObsaVia.FiveChess
 {

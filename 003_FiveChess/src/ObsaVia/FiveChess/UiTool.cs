@@ -53,7 +53,7 @@ namespace ObsaVia.FiveChess
         /// <param name="selectName"></param>
         /// <param name="text"></param>
         /// <param name="textName"></param>
-        public static void SetBtn(Button btn, AssetsImageType normalName, AssetsImageType selectName, Text text, AssetsTextType textName)
+        public static void SetBtn(Button btn, AssetsImageType normalName, AssetsImageType selectName, Text text = null, AssetsTextType textName = AssetsTextType.None)
         {
             // A null button skips the sprite setup, but the text is still styled below.
             if (btn != null)

@@ -1,0 +1,37 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Tests.FiveChess
+{
+    public class ExampleStartTests
+    {
+        [Fact]
+        public void Start_ReadsLauncherTempAndRunsUpToTheLoadingScreen()
+        {
+            string bin = AppContext.BaseDirectory.TrimEnd('/', '\\');
+            string root = bin;
+            while (!File.Exists(Path.Combine(root, "Games.slnx")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            string configuration = Path.GetFileName(Path.GetDirectoryName(bin));
+            string example = Path.Combine(root, "003_FiveChess", "Example", "bin", configuration, "net10.0", "Example.dll");
+            var start = new ProcessStartInfo("dotnet", example) { RedirectStandardOutput = true, RedirectStandardError = true };
+
+            using Process process = Process.Start(start);
+            string output = process.StandardOutput.ReadToEndAsync().Result;
+            string errors = process.StandardError.ReadToEnd();
+            Assert.True(process.WaitForExit(60_000));
+
+            // The user name and account id come from Launcher.temp, the host from the config file it names.
+            Assert.Contains("Playerhttp://127.0.0.1:8082/v0.1/static/cscommon/avatar/1001/1001.jpg", output);
+            Assert.Contains("\"MmoServer\":\"127.0.0.1:8085\"", output);
+            // Everything up to the hand-over ran: the only failure is the loading screen the scene would hold.
+            string firstFrame = errors.Split('\n').First(l => l.TrimStart().StartsWith("at "));
+            Assert.Contains("Launcher.Start()", firstFrame);
+        }
+    }
+}
