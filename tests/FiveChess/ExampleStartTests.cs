@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Tests.Support;
 using Xunit;
 
 namespace Tests.FiveChess
@@ -12,11 +13,7 @@ namespace Tests.FiveChess
         public void Start_ReadsLauncherTempAndRunsUpToTheLoadingScreen()
         {
             string bin = AppContext.BaseDirectory.TrimEnd('/', '\\');
-            string root = bin;
-            while (!File.Exists(Path.Combine(root, "Games.slnx")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
+            string root = Repo.Root;
             string configuration = Path.GetFileName(Path.GetDirectoryName(bin));
             string example = Path.Combine(root, "003_FiveChess", "Example", "bin", configuration, "net10.0", "Example.dll");
             var start = new ProcessStartInfo("dotnet", example) { RedirectStandardOutput = true, RedirectStandardError = true };

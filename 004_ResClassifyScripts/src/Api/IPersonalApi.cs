@@ -3,7 +3,7 @@ using ResClassify.Scripts.Bean;
 using UniRx;
 using Retrofit.Methods;
 using Retrofit.Parameters;
-using ResClassify.Scripts.Bean.Personal.PersonalRepBean;
+using static ResClassify.Scripts.Bean.Personal.PersonalRepBean;
 
 namespace ResClassify.Scripts.Api
 {

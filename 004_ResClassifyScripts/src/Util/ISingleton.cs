@@ -1,0 +1,22 @@
+namespace ResClassify.Scripts
+{
+    /// <summary>
+    /// One shared instance of T, made on first use.
+    /// </summary>
+    public class ISingleton<T> where T : new()
+    {
+        static T _instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = new T();
+                }
+                return _instance;
+            }
+        }
+    }
+}
