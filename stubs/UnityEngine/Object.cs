@@ -34,14 +34,6 @@ namespace UnityEngine
             {
                 go.DestroyTree();
             }
-            else if (obj is Component c)
-            {
-                c.gameObject?.RemoveComponent(c);
-            }
-            if (obj != null)
-            {
-                obj.destroyed = true;
-            }
         }
 
         public static void DestroyImmediate(Object obj)
@@ -155,15 +147,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal void RemoveComponent(Component c)
-        {
-            components.Remove(c);
-            if (c is MonoBehaviour mb)
-            {
-                Engine.Unregister(mb);
-            }
-        }
-
         public T GetComponent<T>()
         {
             return components.OfType<T>().FirstOrDefault();
@@ -174,33 +157,24 @@ namespace UnityEngine
             return GetComponentsInChildren<T>().FirstOrDefault();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
+        /// <summary>The components of type T on this object and its active children.</summary>
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             List<T> result = new List<T>();
-            CollectComponents(result, includeInactive);
+            CollectComponents(result);
             return result.ToArray();
         }
 
-        void CollectComponents<T>(List<T> result, bool includeInactive)
+        void CollectComponents<T>(List<T> result)
         {
-            if (!includeInactive && !activeInHierarchy)
+            if (!activeInHierarchy)
             {
                 return;
             }
             result.AddRange(components.OfType<T>());
             foreach (Transform child in transform.children.ToList())
             {
-                child.gameObject.CollectComponents(result, includeInactive);
+                child.gameObject.CollectComponents(result);
             }
         }
 
@@ -317,20 +291,11 @@ namespace UnityEngine
             return gameObject.GetComponentInChildren<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return gameObject.GetComponentsInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
     }
 
     public class Behaviour : Component

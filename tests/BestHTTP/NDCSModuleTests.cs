@@ -47,6 +47,7 @@ namespace Tests.BestHTTP
             Frames.Run(1);
             Assert.True(SpinWait.SpinUntil(() => server.Requests.Count == 2, 5000));
             Frames.Run(3);
+            Assert.True(SpinWait.SpinUntil(() => server.Requests.Count == 3, 5000));
             Thread.Sleep(300);
             // The second upload starts on the next frame; the second download waits for the limit of one.
             Assert.Equal(new[] { "/d1", "/u1", "/u2" }, server.Requests.Select(r => r.Url.AbsolutePath).OrderBy(p => p));

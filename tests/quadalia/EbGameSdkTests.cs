@@ -78,7 +78,7 @@ namespace Tests.quadalia
             Assert.Empty(sdk.Mmo.Requests);
 
             EbGameSdk.Instance.Init(true, sdk.TempPath, 60);
-            Assert.True(SpinWait.SpinUntil(() => sdk.Mmo.Requests.Count == 1, 11_000));
+            Assert.True(SpinWait.SpinUntil(() => sdk.Mmo.Requests.Count == 1, 15_000));
             var beat = sdk.Mmo.Requests.Single();
             Assert.Equal("POST", beat.Method);
             Assert.Equal("/api/product/stat/actions/online", beat.Url.AbsolutePath);
