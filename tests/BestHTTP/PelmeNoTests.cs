@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using PelmeNo;
 using Xunit;
@@ -19,11 +20,11 @@ namespace Tests.BestHTTP
         }
 
         [Fact]
-        public void ThreadPoolManager_RunsCallbackWithParameter()
+        public async Task ThreadPoolManager_RunsCallbackWithParameter()
         {
             var got = new TaskCompletionSource<object>();
             ThreadPoolManager.Instance.Create(p => got.SetResult(p), "param");
-            Assert.Equal("param", got.Task.Wait(5000) ? got.Task.Result : null);
+            Assert.Equal("param", await got.Task.WaitAsync(TimeSpan.FromSeconds(5)));
         }
     }
 }

@@ -92,7 +92,7 @@ namespace Tests.quadalia
         }
 
         [Fact]
-        public void C_MqttOfflineNotice_ReachesTheHandlerForProductStatusZero()
+        public async System.Threading.Tasks.Task C_MqttOfflineNotice_ReachesTheHandlerForProductStatusZero()
         {
             using var broker = new LoopbackMqtt();
             var logs = new ConcurrentQueue<string>();
@@ -108,7 +108,7 @@ namespace Tests.quadalia
             Assert.Contains(logs, l => l.Contains("still here"));
 
             EbGameSdk.Instance.Close();
-            Assert.Empty(broker.Server.GetClientsAsync().GetAwaiter().GetResult());
+            Assert.Empty(await broker.Server.GetClientsAsync());
             LogMgr.Instance.SetLogAction(null, null);
         }
 
