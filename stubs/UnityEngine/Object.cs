@@ -76,11 +76,6 @@ namespace UnityEngine
         {
             return o is not null && !o.destroyed;
         }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
     }
 
     public class GameObject : Object
