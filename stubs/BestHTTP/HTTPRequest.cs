@@ -218,10 +218,7 @@ namespace BestHTTP
                 await ReadBody(reply, response, timeout.Token);
                 Response = response;
                 State = HTTPRequestStates.Finished;
-                if (!UseStreaming)
-                {
-                    Finish();
-                }
+                Finish();
             }
             catch (Exception e)
             {
@@ -351,9 +348,6 @@ namespace BestHTTP
                     response.AddFragment(fragment.ToArray());
                 }
                 response.IsStreamingFinished = true;
-                Response = response;
-                State = HTTPRequestStates.Finished;
-                Finish();
             }
         }
 

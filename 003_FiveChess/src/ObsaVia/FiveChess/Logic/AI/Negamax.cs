@@ -31,7 +31,7 @@ namespace ObsaVia.FiveChess.Logic.AI
                 return new Board.Item { board.size / 2, board.size / 2 };
             }
             int[] best = candidates[0];
-            if (!win && !HasFivePoint(board, Role.Reverse(role)))
+            if (!win)
             {
                 Board.Item forced = VcxCalculate.Vcf(role, board);
                 if (forced != null)
@@ -119,11 +119,6 @@ namespace ObsaVia.FiveChess.Logic.AI
                 return blocks;
             }
             return ranked.OrderByDescending(r => r.score).Take(limit).Select(r => r.point).ToList();
-        }
-
-        internal static bool HasFivePoint(Board board, int role)
-        {
-            return Near(board).Any(p => PointScore(board.board, p[0], p[1], role) >= Five);
         }
 
         /// <summary>

@@ -19,7 +19,8 @@ namespace ObsaVia.FiveChess.Logic.AI
         }
 
         /// <summary>
-        /// The first move of role's forced win, or null.
+        /// The first move of role's forced win, or null; also null when the opponent can make five
+        /// first.
         /// </summary>
         internal static Board.Item Vcf(int role, Board board)
         {
