@@ -103,15 +103,18 @@ namespace Tests.BestHTTP
         }
 
         [Fact]
-        public void Abort_StopsRunningDownloadAndCallsAbortCallback()
+        public void Download_FailedOrAbortedGivesItsSlotBack()
         {
             var release = new TaskCompletionSource();
             using var server = new LoopbackHttp(async (r, resp) => { await release.Task.WaitAsync(TimeSpan.FromSeconds(10)); await LoopbackHttp.Write(resp, "late"); });
             NDCSModule.Instance.SetDownloadThreadMax(1);
-            bool finished = false;
+            bool failed = false, finished = false;
             NDHttpRequest aborted = null;
 
-            NDCsHttpRequest running = NDCSModule.Instance.Download(new Uri(server.Url + "slow"), (req, resp) => finished = true, (r, n, t) => { }, req => aborted = req);
+            // An address that does not answer: the callback gets a null response and the slot is freed.
+            NDCSModule.Instance.Download(new Uri($"http://127.0.0.1:{LoopbackHttp.FreePort()}/gone"), (req, resp) => failed = resp == null, (r, n, t) => { });
+            Assert.True(Frames.RunUntil(() => failed));
+            NDCsHttpRequest running = NDCSModule.Instance.Download(new Uri(server.Url + "slow"), (req, resp) => finished = resp != null, (r, n, t) => { }, req => aborted = req);
             Assert.True(Frames.RunUntil(() => server.Requests.Count == 1));
             running.Abort();
             release.SetResult();

@@ -105,6 +105,13 @@ namespace Tests.BestHTTP
             Assert.Equal(payload, File.ReadAllBytes(cache));
             Assert.Equal(cache, response.filePath);
             Assert.Equal((payload.Length, payload.Length), progress.Last());
+
+            // An address that does not answer: the callback gets a null response and the cache file is closed.
+            Uri gone = new Uri($"http://127.0.0.1:{LoopbackHttp.FreePort()}/gone.bin");
+            var failed = new TaskCompletionSource<NDHttpResponse>();
+            NDHttpManager.Instance.Download(gone, null, HTTPMethods.Get, true, false, (req, resp) => failed.TrySetResult(resp), (req, n, total) => { }, null, true, dir);
+            Assert.Null(await failed.Task.WaitAsync(Wait));
+            using (new FileStream(dir + Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(gone.ToString()))), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
         }
 
         [Fact]

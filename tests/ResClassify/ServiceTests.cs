@@ -59,23 +59,30 @@ namespace Tests.ResClassify
                 ("/v1.0/user_copymap_catalogs/c%201/copymaps", "{\"total_count\":1,\"item_count\":1,\"items\":[{\"id\":\"m1\",\"name\":\"Tree house\"}]}"),
                 ("/v1.0/user_copymap_catalogs", "{\"catalog_id\":\"c9\",\"name\":\"New\"}"),
                 ("/v1.0/user_copymap_catalogs/c9/name", "{\"total_count\":0}"),
-                ("/v1.0/user_copymap_catalogs/c9", "{\"total_count\":0}"));
-            ResInfoConfig.Instance.SetServerHost(server.Url.TrimEnd('/'));
+                ("/v1.0/user_copymap_catalogs/c9", "{\"total_count\":0}"),
+                ("/v1.0/online_opuses/hot_word/list", "[\"castle\"]"),
+                ("/v1.0/online_opuses/hot_word/match", "[\"tree house\"]"));
+            string config = Path.GetTempFileName();
+            File.WriteAllText(config, $"{{\"Area\":\"\",\"Language\":\"en-US\",\"BsHost\":\"{server.Url.TrimEnd('/')}\",\"CsHost\":\"{server.Url}\",\"LobbyHost\":\"\"}}");
+            ResClassifyConfig.Instance.ReadJsonData(config);
             var service = Service<CopyMapApiService>();
 
             BaseEntry<CopyMapItemInfo> list = await service.GetCopyMapListByCatalog("c 1", "tree house", "1", "20", null).Timeout(Wait);
             CopyMapCategoryItem created = await service.CreateCopyMapCatalog(new CopyMapCatalogBody("New")).Timeout(Wait);
             await service.ModifyCopyMapCatalog("c9", new CopyMapCatalogBody("Renamed")).Timeout(Wait);
             await service.DelCopyMapCatalog("c9").Timeout(Wait);
+            Assert.Equal("castle", (await service.GetHotSearchList("7", "5").Timeout(Wait)).Single());
+            Assert.Equal("tree house", (await service.GetAssociateContent("tree", "5").Timeout(Wait)).Single());
 
             Assert.Equal("Tree house", list.items.Single().name);
             Assert.Equal("c9", created.categoryId);
             var requests = server.Requests.ToArray();
             Assert.Equal("?words=tree%20house&page=1&size=20", requests[0].Url.Query);
-            Assert.Equal(new[] { "GET", "POST", "PUT", "DELETE" }, requests.Select(r => r.Method));
+            Assert.Equal(new[] { "GET", "POST", "PUT", "DELETE", "GET", "GET" }, requests.Select(r => r.Method));
+            Assert.Equal(("?days_before=7&max_return_number=5", "?keyword=tree&max_return_number=5"), (requests[4].Url.Query, requests[5].Url.Query));
             Assert.Equal("{\"name\":\"New\"}", requests[1].BodyText);
             Assert.Equal("{\"name\":\"Renamed\"}", requests[2].BodyText);
-            Assert.All(requests, r => Assert.Equal((ResInfoConfig.Instance.GetLanguage(), ResInfoConfig.Instance.GetPlatform()), (r.Headers["language"], r.Headers["platform"])));
+            Assert.All(requests, r => Assert.Equal(("en-US", "pc"), (r.Headers["language"], r.Headers["platform"])));
         }
 
         [Fact]

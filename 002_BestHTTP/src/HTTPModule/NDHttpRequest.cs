@@ -86,8 +86,9 @@ namespace HTTPModule
                         rp.filePath = filepath;
                     } catch (Exception e) {
                         rp = null;
-                        // If the response cannot be wrapped, the callback is never invoked for
-                        // this event.
+                        if (tempFile != null)
+                            tempFile.Close();
+                        callback(ndreq, rp);
                         return;
                     }
 

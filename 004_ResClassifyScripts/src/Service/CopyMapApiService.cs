@@ -149,20 +149,14 @@ namespace ResClassify.Scripts.Service
             return SendRequest<string>(new object[] { copyMapId, author }) as IObservable<string>;
         }
 
-        /// <summary>
-        /// The array passed is empty, so daysBefore and maxReturnNum are not given to SendRequest.
-        /// </summary>
         public IObservable<List<string>> GetHotSearchList([QueryAttribute("days_before")]string daysBefore, [QueryAttribute("max_return_number")]string maxReturnNum)
         {
-            return SendRequest<List<string>>(new object[] { }) as IObservable<List<string>>;
+            return SendRequest<List<string>>(new object[] { daysBefore, maxReturnNum }) as IObservable<List<string>>;
         }
 
-        /// <summary>
-        /// As with GetHotSearchList, keyword and maxReturnNum are not passed in the argument array.
-        /// </summary>
         public IObservable<List<string>> GetAssociateContent([QueryAttribute("keyword")]string keyword, [QueryAttribute("max_return_number")]string maxReturnNum)
         {
-            return SendRequest<List<string>>(new object[] { }) as IObservable<List<string>>;
+            return SendRequest<List<string>>(new object[] { keyword, maxReturnNum }) as IObservable<List<string>>;
         }
 
         public IObservable<CopyMapShareItem> GetCopyMapShareId([PathAttribute("resource_id")]string resourceId, [BodyAttribute]CopyMapShareBody copyMapShareBody)

@@ -42,6 +42,11 @@ namespace ResClassify.Scripts.Util
                     ResInfoConfig.Instance.SetArea(Area);
                 }
 
+                if (false == string.IsNullOrEmpty(Language))
+                {
+                    ResInfoConfig.Instance.SetLanguage(Language);
+                }
+
                 if (false == string.IsNullOrEmpty(BsHost))
                 {
                     ResInfoConfig.Instance.SetServerHost(BsHost);

@@ -1,7 +1,7 @@
 namespace ResClassify.Scripts
 {
     /// <summary>
-    /// The hosts and area the REST clients send to, set from ResClassifyConfig.json. With
+    /// The hosts, area and language the REST clients send to, set from ResClassifyConfig.json. With
     /// isOpenFiddler, requests go through the debugging proxy at LocalHost.
     /// </summary>
     public class ResInfoConfig : ISingleton<ResInfoConfig>
@@ -13,6 +13,7 @@ namespace ResClassify.Scripts
         string _serverHost;
         string _csHost;
         string _lobbyHost;
+        string _language = "zh-CN";
 
         public void SetArea(string area)
         {
@@ -54,9 +55,14 @@ namespace ResClassify.Scripts
             return _lobbyHost;
         }
 
+        public void SetLanguage(string language)
+        {
+            _language = language;
+        }
+
         public string GetLanguage()
         {
-            return "zh-CN";
+            return _language;
         }
 
         public string GetPlatform()
