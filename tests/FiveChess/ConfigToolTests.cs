@@ -1,20 +1,32 @@
+using System;
 using System.IO;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
 using ObsaVia.FiveChess;
 using Tests.Support;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.FiveChess
 {
     public class ConfigToolTests
     {
+        /// <summary>Reads the game data config from path; InitResConfig keeps the first file it read, so that cache is cleared first.</summary>
+        static void Load(string path)
+        {
+            typeof(EbConfigTool).GetField("_gameDataConfig", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            EbConfigTool._gameDataConfigPath = path;
+            EbConfigTool.InitResConfig();
+        }
+
         [Fact]
         public void InitResConfig_FillsTheModelThatTheLoadToolsRead()
         {
             string config = Path.GetTempFileName();
             File.WriteAllText(config, File.ReadAllText(TestData.File("DatasConfig.json")).Replace("{data}", TestData.Dir));
-            EbConfigTool._gameDataConfigPath = config;
 
-            EbConfigTool.InitResConfig();
+            Load(config);
 
             var model = EbConfigTool.assetConfigModel;
             Assert.Equal(45, model.ruleData.countdown);
@@ -40,6 +52,25 @@ namespace Tests.FiveChess
             EbLoadAssetTool.GetAiFeedbackInfo("ShortTime", out string text, out _, out _, out _, out string audio);
             Assert.Equal("Hurry", text);
             Assert.Equal(TestData.File("tone.wav").Replace('\\', '/'), audio.Replace('\\', '/'));
+        }
+
+        [Fact]
+        public void ShippedGameData_StylesTheTextsAndHoldsAnUnpackableBrowPackage()
+        {
+            string shipped = Path.Combine(Repo.Root, "003_FiveChess", "StreamingAssets");
+            Load(Path.Combine(shipped, "GameDatas", "package", "Config", "DatasConfig.json"));
+            Text text = new GameObject("Tip").AddComponent<Text>();
+
+            UiTool.SetText(text, "TxtSettlementVictoryTip");
+
+            Assert.Equal(("You beat ${ainame} in ${step} moves!", 24, LoadTool.GetColorByString("#333333")), (text.text, text.fontSize, text.color));
+            Assert.All(EbConfigTool.assetConfigModel.aiData.feedback.Values, f => Assert.Equal((true, "blank-brow"), (f.isOpen, f.brow.assetGuid)));
+            string package = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(package);
+            File.Copy(Path.Combine(shipped, "ResManagerCache", "blank-brow", "blank.gzip"), package + "/blank.gzip");
+            EbLoadAssetTool.CompressZipFile(package + "/blank.gzip");
+            Assert.NotEmpty(JsonTool.ReadJObject(package + "/blank/package/Config/Config.json")["Times"]);
+            Assert.NotNull(LoadTool.LoadSprite(Directory.GetFiles(package + "/blank/package/Image")[0]));
         }
     }
 }

@@ -718,6 +718,20 @@ namespace ObsaVia.FiveChess
 
         public void SetTextStyle(UnityEngine.UI.Text text)
         {
+            text.color = LoadTool.GetColorByString(FontColor);
+            if (FontStyleBold)
+            {
+                text.fontStyle = FontStyle.Bold;
+            }
+            if (FontStyleItalic)
+            {
+                text.fontStyle = FontStyle.Italic;
+            }
+            if (FontStyleItalic && FontStyleBold)
+            {
+                text.fontStyle = FontStyle.BoldAndItalic;
+            }
+            text.fontSize = FontSize;
         }
     }
 }
