@@ -91,7 +91,8 @@ namespace Tests.BestHTTP
             Uri url = new Uri(server.Url + "resume.bin");
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";
             Directory.CreateDirectory(dir);
-            string cache = dir + Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(url.ToString())));
+            string CacheFile(Uri u) => dir + Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(u.ToString())));
+            string cache = CacheFile(url);
             File.WriteAllBytes(cache, payload.Take(40_000).ToArray());
             var progress = new ConcurrentQueue<(int done, int total)>();
             var done = new TaskCompletionSource<NDHttpResponse>();
@@ -111,7 +112,7 @@ namespace Tests.BestHTTP
             var failed = new TaskCompletionSource<NDHttpResponse>();
             NDHttpManager.Instance.Download(gone, null, HTTPMethods.Get, true, false, (req, resp) => failed.TrySetResult(resp), (req, n, total) => { }, null, true, dir);
             Assert.Null(await failed.Task.WaitAsync(Wait));
-            using (new FileStream(dir + Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(gone.ToString()))), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+            using (new FileStream(CacheFile(gone), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
         }
 
         [Fact]

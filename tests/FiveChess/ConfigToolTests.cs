@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using Newtonsoft.Json.Linq;
 using ObsaVia.FiveChess;
 using Tests.Support;
 using UnityEngine;
