@@ -113,13 +113,24 @@ namespace Tests.quadalia
         }
 
         [Fact]
-        public void ServerApi_SendOnlineBeatBeforeInitAnswersFalse()
+        public void ServerApi_SendOnlineBeatBeforeInitOrToAFailingServerAnswersFalse()
         {
             bool? ok = null;
             string message = null;
             new ServerApi().SendOnlineBeat(1, "p", (b, s) => { ok = b; message = s; });
             Assert.False(ok);
             Assert.False(string.IsNullOrEmpty(message));
+
+            // A bare host with its port given apart; the server fails with an empty body.
+            using var mmo = new LoopbackHttp((r, resp) => LoopbackHttp.Write(resp, "", 500));
+            var api = new ServerApi();
+            api.Init("127.0.0.1", mmo.Port);
+            ok = null;
+            api.SendOnlineBeat(1, "p", (b, s) => { message = s; ok = b; });
+            Assert.True(SpinWait.SpinUntil(() => ok != null, 10_000));
+            Assert.Single(mmo.Requests);
+            Assert.False(ok);
+            Assert.Contains("500", message);
         }
     }
 }

@@ -68,9 +68,9 @@ namespace quadalia.HttpClicent
                 return;
             }
             
-             // The stored server string goes straight into the URL authority over plain HTTP, so a
-             // value such as host:8080 carries its own port.
-             Uri url = new Uri($"http://{_mmoServerIp}/api/product/stat/actions/online");
+             // The stored server string goes into the URL authority over plain HTTP: a value such as
+             // host:8080 carries its own port, a bare host takes the port given to Init.
+             Uri url = new Uri($"http://{(_mmoServerIp.Contains(":") ? _mmoServerIp : _mmoServerIp + ":" + _mmoServerPort)}/api/product/stat/actions/online");
             LogMgr.Instance.DebugLog("----------------------------------- SendOnlineBeat url : " + url.AbsoluteUri);
             // Runs when the request completes. loadFinished receives (false, error text) or (true,
             // response body).
@@ -97,8 +97,8 @@ namespace quadalia.HttpClicent
         }
 
         /// <summary>
-        /// An empty result means success to callers. A non-success status with an empty body also
-        /// returns empty.
+        /// An empty result means success to callers. A non-success status with an empty body
+        /// returns the status.
         /// </summary>
         string HttpError(HTTPRequest request)
         {
@@ -122,6 +122,10 @@ namespace quadalia.HttpClicent
                     if (!string.IsNullOrEmpty(request.Response.DataAsText))
                     {
                         result = request.Response.DataAsText;
+                    }
+                    else
+                    {
+                        result = $"status {request.Response.StatusCode}, url:{request.CurrentUri}";
                     }
                 }
             }

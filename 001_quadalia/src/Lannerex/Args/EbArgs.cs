@@ -40,7 +40,7 @@ namespace Lannerex.Args
             string argsJson = string.Empty;
             if (isEditor)
             {
-                argsJson =  new StreamReader(tempPath, Encoding.UTF8).ReadToEnd();
+                argsJson =  File.ReadAllText(tempPath, Encoding.UTF8);
                 // Removes the prefix wherever it occurs in the file text.
                 argsJson = argsJson.Replace("LannerexArgs:", "");
                  
@@ -97,8 +97,9 @@ namespace Lannerex.Args
                 // GetEbArgs.
                 quadalia.Main.EbGameSdk.Instance.SetArgsFinish();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                LogMgr.Instance.DebugError("GetEbArgs error , e : " + e);
                 // _ebArgs may already be cached here, so a later call returns it instead of null.
                 return null;   
             }
