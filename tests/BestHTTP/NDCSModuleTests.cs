@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Concurrent;
+using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -102,6 +104,29 @@ namespace Tests.BestHTTP
             Assert.Equal((5_000, 5_000), progress.Last());
         }
 
+        static string ReadOnlyFile()
+        {
+            string file = TempFile(10);
+            File.SetUnixFileMode(file, UnixFileMode.UserRead);
+            // The mode does not stop root; the immutable flag does, where the file system has it.
+            Chattr("+i", file);
+            return file;
+        }
+
+        static void Chattr(string flag, string file)
+        {
+            try { Process.Start("chattr", flag + " " + file).WaitForExit(); } catch (Win32Exception) { }
+        }
+
+        /// <summary>With a limit of one, only the first of two transfers to held paths starts.</summary>
+        static void AssertOneOf(LoopbackHttp server, string prefix)
+        {
+            Assert.True(Frames.RunUntil(() => server.Requests.Any(r => r.Url.AbsolutePath.StartsWith(prefix))));
+            Frames.Run(5);
+            Thread.Sleep(300);
+            Assert.Single(server.Requests, r => r.Url.AbsolutePath.StartsWith(prefix));
+        }
+
         [Fact]
         public void Download_FailedOrAbortedGivesItsSlotBack()
         {
@@ -109,24 +134,80 @@ namespace Tests.BestHTTP
             using var server = new LoopbackHttp(async (r, resp) => { await release.Task.WaitAsync(TimeSpan.FromSeconds(10)); await LoopbackHttp.Write(resp, "late"); });
             NDCSModule.Instance.SetDownloadThreadMax(1);
             bool failed = false, finished = false;
+            int ended = 0;
             NDHttpRequest aborted = null;
 
             // An address that does not answer: the callback gets a null response and the slot is freed.
             NDCSModule.Instance.Download(new Uri($"http://127.0.0.1:{LoopbackHttp.FreePort()}/gone"), (req, resp) => failed = resp == null, (r, n, t) => { });
             Assert.True(Frames.RunUntil(() => failed));
+            // Aborted while queued, with or without an abort hook: no slot was taken.
+            NDCSModule.Instance.Download(new Uri(server.Url + "queued"), (req, resp) => { }, (r, n, t) => { }, req => { }).Abort();
+            NDCSModule.Instance.Download(new Uri(server.Url + "queued"), (req, resp) => { }, (r, n, t) => { }).Abort();
             NDCsHttpRequest running = NDCSModule.Instance.Download(new Uri(server.Url + "slow"), (req, resp) => finished = resp != null, (r, n, t) => { }, req => aborted = req);
             Assert.True(Frames.RunUntil(() => server.Requests.Count == 1));
             running.Abort();
-            release.SetResult();
+            // Aborted while running without an abort hook: the finish callback still comes, and the slot is freed once.
+            running = NDCSModule.Instance.Download(new Uri(server.Url + "slow"), (req, resp) => ended++, (r, n, t) => { });
+            Assert.True(Frames.RunUntil(() => server.Requests.Count == 2));
+            running.Abort();
+            Assert.True(SpinWait.SpinUntil(() => ended == 1, 5000));
 
             Assert.NotNull(aborted);
             Assert.True(SpinWait.SpinUntil(() => aborted.State == HTTPRequestStates.Aborted, 5000));
-            // The slot is free again: the next download starts.
+            // The slot is free again, once: of the next two downloads one starts.
             NDHttpResponse next = null;
             NDCSModule.Instance.Download(new Uri(server.Url + "next"), (req, resp) => next = resp, (r, n, t) => { }, req => { });
-            Assert.True(Frames.RunUntil(() => next != null));
+            NDCSModule.Instance.Download(new Uri(server.Url + "next"), (req, resp) => ended++, (r, n, t) => { });
+            AssertOneOf(server, "/next");
+            release.SetResult();
+            Assert.True(Frames.RunUntil(() => next != null && ended == 2));
             Assert.False(finished);
             NDCSModule.Instance.SetDownloadThreadMax(50);
+        }
+
+        [Fact]
+        public void Upload_FailedOrAbortedGivesItsSlotAndFileBack()
+        {
+            var release = new TaskCompletionSource();
+            using var server = new LoopbackHttp(async (r, resp) =>
+            {
+                if (r.Url.AbsolutePath.StartsWith("/hold")) await release.Task.WaitAsync(TimeSpan.FromSeconds(10));
+                await LoopbackHttp.Write(resp, "ok", r.Url.AbsolutePath == "/fail" ? 500 : 200);
+            });
+            NDCSModule module = NDCSModule.Instance;
+            module.SetUploadThreadMax(1);
+            int ended = 0;
+            OnNDRequestFinishedDelegate end = (req, resp) => Interlocked.Increment(ref ended);
+
+            // A large file whose first chunk fails is closed again, with or without an abort hook.
+            string failing = TempFile(50);
+            module.Upload(new Uri(server.Url + "fail"), failing, "dst", "scope", end, null, null, 20);
+            Assert.True(Frames.RunUntil(() => ended == 1));
+            module.Upload(new Uri(server.Url + "fail"), failing, "dst", "scope", end, null, null, req => { }, 20);
+            Assert.True(Frames.RunUntil(() => ended == 2));
+            using (new FileStream(failing, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+
+            // Aborted while queued, with or without an abort hook: no slot was taken.
+            module.Upload(new Uri(server.Url + "hold/queued"), TempFile(10), "dst", "scope", end, null).Abort();
+            module.Upload(new Uri(server.Url + "hold/queued"), TempFile(10), "dst", "scope", end, null, null, req => { }).Abort();
+            // Aborted while running without an abort hook, in one request or between chunks: the slot is freed once.
+            foreach (int size in new[] { 10, 50 })
+            {
+                NDCsHttpRequest running = module.Upload(new Uri(server.Url + "hold/run" + size), TempFile(size), "dst", "scope", end, null, null, 20);
+                Assert.True(Frames.RunUntil(() => server.Requests.Any(r => r.Url.AbsolutePath == "/hold/run" + size)));
+                running.Abort();
+            }
+            Assert.True(SpinWait.SpinUntil(() => ended == 4, 5000));
+
+            // Read-only files upload through both overloads, one at a time.
+            string[] readOnly = { ReadOnlyFile(), ReadOnlyFile() };
+            module.Upload(new Uri(server.Url + "hold/ro"), readOnly[0], "dst", "scope", end, null);
+            module.Upload(new Uri(server.Url + "hold/ro"), readOnly[1], "dst", "scope", end, null, null, req => { });
+            AssertOneOf(server, "/hold/ro");
+            release.SetResult();
+            Assert.True(Frames.RunUntil(() => ended == 6));
+            Array.ForEach(readOnly, f => Chattr("-i", f));
+            module.SetUploadThreadMax(50);
         }
     }
 }

@@ -32,12 +32,15 @@ namespace Tests.BestHTTP
             var cookies = new List<Cookie> { new Cookie("sid", "42", "/", "127.0.0.1") };
 
             var get = await Send(new Uri(server.Url + "q"), param, HTTPMethods.Get, cookies);
+            // Reserved characters are encoded, and an existing query is kept.
+            await Send(new Uri(server.Url + "q?x=0"), new Hashtable { { "a b", "1 & b=2" } }, HTTPMethods.Get, cookies);
             var post = await Send(new Uri(server.Url + "f"), param, HTTPMethods.Post, cookies);
 
             var requests = server.Requests.ToArray();
             Assert.Equal("?a=1", requests[0].Url.Query);
-            Assert.Equal("a=1", requests[1].BodyText);
-            Assert.Contains("application/x-www-form-urlencoded", requests[1].Headers["Content-Type"]);
+            Assert.Equal("?x=0&a%20b=1%20%26%20b%3D2", requests[1].Url.Query);
+            Assert.Equal("a=1", requests[2].BodyText);
+            Assert.Contains("application/x-www-form-urlencoded", requests[2].Headers["Content-Type"]);
             Assert.All(requests, r => Assert.Equal("sid=42", r.Headers["Cookie"]));
             Assert.Equal(201, get.resp.response.StatusCode);
             Assert.Equal("ok:GET", get.resp.response.DataAsText);
@@ -75,10 +78,11 @@ namespace Tests.BestHTTP
             var progress = new ConcurrentQueue<(int done, int total)>();
             var done = new TaskCompletionSource<NDHttpResponse>();
 
-            NDHttpManager.Instance.Download(new Uri(server.Url + "file.bin"), null, HTTPMethods.Get, true, false,
+            NDHttpManager.Instance.Download(new Uri(server.Url + "file.bin?v=1"), new Hashtable { { "name", "a&b" } }, HTTPMethods.Get, true, false,
                 (req, resp) => done.TrySetResult(resp), (req, n, total) => progress.Enqueue((n, total)), null);
 
             NDHttpResponse response = await done.Task.WaitAsync(Wait);
+            Assert.Equal("?v=1&name=a%26b", server.Requests.Single().Url.Query);
             Assert.Equal(payload, response.response.Data);
             Assert.Equal((payload.Length, payload.Length), progress.Last());
         }
@@ -113,6 +117,18 @@ namespace Tests.BestHTTP
             NDHttpManager.Instance.Download(gone, null, HTTPMethods.Get, true, false, (req, resp) => failed.TrySetResult(resp), (req, n, total) => { }, null, true, dir);
             Assert.Null(await failed.Task.WaitAsync(Wait));
             using (new FileStream(CacheFile(gone), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+
+            // A server that ignores the range sends the whole body in place of the cached part; an error leaves the cache as it was.
+            using var whole = new LoopbackHttp((r, resp) => r.Url.AbsolutePath == "/whole.bin" ? resp.OutputStream.WriteAsync(payload, 0, payload.Length) : LoopbackHttp.Write(resp, "no", 416));
+            foreach (string name in new[] { "whole.bin", "error.bin" })
+            {
+                Uri ignored = new Uri(whole.Url + name);
+                File.WriteAllBytes(CacheFile(ignored), payload.Take(40_000).ToArray());
+                var resumed = new TaskCompletionSource<NDHttpResponse>();
+                NDHttpManager.Instance.Download(ignored, null, HTTPMethods.Get, true, false, (req, resp) => resumed.TrySetResult(resp), (req, n, total) => { }, null, true, dir);
+                await resumed.Task.WaitAsync(Wait);
+                Assert.Equal(payload.Take(name == "whole.bin" ? payload.Length : 40_000), File.ReadAllBytes(CacheFile(ignored)));
+            }
         }
 
         [Fact]

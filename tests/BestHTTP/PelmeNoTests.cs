@@ -17,6 +17,12 @@ namespace Tests.BestHTTP
             Assert.Equal("a=b", query["expr"]);
             Assert.Equal("2", query["k"]);
             Assert.Equal(4, query.Count);
+
+            // Lower-case escapes of UTF-8 text, and a trailing '&' that takes nothing from the last pair.
+            query = UriTool.GetQueryString("name=%e4%bd%a0%e5%a5%bd&k=1&");
+            Assert.Equal("你好", query["name"]);
+            Assert.Equal("1", query["k"]);
+            Assert.Equal(2, query.Count);
         }
 
         [Fact]

@@ -69,12 +69,11 @@ namespace HTTPModule
                         int index = 0;
                         foreach (string key in param.Keys)
                         {
-                            // Keys and values are appended without URL encoding, and any existing
-                            // query in the URL is not detected, so reserved characters pass
-                            // through as typed.
-                            string split_char = index == 0 ? "?" : "&";
+                            // Keys and values are URL-encoded and appended after any query the URL
+                            // already has.
+                            string split_char = index == 0 && string.IsNullOrEmpty(url.Query) ? "?" : "&";
                             index++;
-                            url_1 += split_char + key + "=" + param[key].ToString();
+                            url_1 += split_char + Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(param[key].ToString());
                         }
                     }
                     request = new NDHttpRequest(new Uri(url_1), methodType, isKeepAlive, disableCache, callback);
@@ -127,9 +126,9 @@ namespace HTTPModule
                         int index = 0;
                         foreach (string key in param.Keys)
                         {
-                            string split_char = index == 0 ? "?" : "&";
+                            string split_char = index == 0 && string.IsNullOrEmpty(url.Query) ? "?" : "&";
                             index++;
-                            url_1 += split_char + key + "=" + param[key].ToString();
+                            url_1 += split_char + Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(param[key].ToString());
                         }
                     }
                     request = new NDHttpRequest(new Uri(url_1), methodType, isKeepAlive, disableCache, callback);
@@ -151,7 +150,7 @@ namespace HTTPModule
                     // A missing file is skipped silently and the request goes out without it.
                     if (fileData != null && System.IO.File.Exists(fileData.FilePath))
                     {
-                        Stream fs = new FileStream(fileData.FilePath, FileMode.Open);
+                        Stream fs = new FileStream(fileData.FilePath, FileMode.Open, FileAccess.Read);
                         // The whole file is read into memory. A single Read call may return fewer
                         // bytes than requested.
                         byte[] bytes = new byte[fs.Length];
@@ -197,9 +196,9 @@ namespace HTTPModule
                             int index = 0;
                             foreach (string key in param.Keys)
                             {
-                                string split_char = index == 0 ? "?" : "&";
+                                string split_char = index == 0 && string.IsNullOrEmpty(url.Query) ? "?" : "&";
                                 index++;
-                                url_1 += split_char + key + "=" + param[key].ToString();
+                                url_1 += split_char + Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(param[key].ToString());
                             }
                         }
                         request = new NDHttpRequest(new Uri(url_1), methodType, isKeepAlive, disableCache, callback, progress, isContinue, savepath);

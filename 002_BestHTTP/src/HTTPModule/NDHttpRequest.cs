@@ -73,6 +73,9 @@ namespace HTTPModule
             {
                 FileStream tempFile =null;
                 string filepath = null;
+                // This is the byte count already on disk; it is captured by the progress lambda,
+                // so progress includes what was fetched before.
+                int downloaded = 0;
                 // The wrapper is built before the library request exists and its request field is
                 // filled in when the callback fires, so the callback always receives this one
                 // object.
@@ -95,9 +98,14 @@ namespace HTTPModule
                     // In resume mode each streamed event appends its fragments to the cache file,
                     // and the callback fires only once, when streaming has finished.
                     if (isContinue) {
-
+                        // A server that ignores the range sends the whole body, which replaces the
+                        // cached part; an error status leaves the cache file as it was.
+                        if (resp.StatusCode == 200 && downloaded > 0) {
+                            tempFile.SetLength(0);
+                            downloaded = 0;
+                        }
                         List<byte[]> fragments = resp.GetStreamedFragments();
-                        if (fragments != null)
+                        if (fragments != null && resp.IsSuccess)
                         {
                             foreach (byte[] data in fragments)
                             {
@@ -122,10 +130,6 @@ namespace HTTPModule
                     }
 
                 });
-                // This is the byte count already on disk; it is captured by the progress lambda,
-                // so progress includes what was fetched before.
-                int downloaded = 0;
-
                 if (isContinue) {
                     // The cache file name is the hex MD5 of the full URL, query included, so the
                     // same URL resumes the same file.

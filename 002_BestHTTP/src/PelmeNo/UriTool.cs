@@ -69,10 +69,6 @@ namespace PelmeNo
                         {
                             result[key] = value;
                         }
-                        if ((i == count - 1) && (queryString[i] == '&'))
-                        {
-                            result[key] = string.Empty;
-                        }
                     }
                 }
             }
@@ -93,7 +89,7 @@ namespace PelmeNo
                 //首先用utf-8进行解码      
                 string code = HttpUtility.UrlEncode(HttpUtility.UrlDecode(str.ToUpper(), utf8), utf8).ToUpper();
                 //将已经解码的字符再次进行编码with utf-8比较是否相同 
-                if (str == code)
+                if (str.ToUpper() == code)
                 {
                     encoding = Encoding.UTF8;
                 }

@@ -97,20 +97,22 @@ namespace HTTPClient.Module
         }
 
         /// <summary>
-        /// Download without an abort hook. The finish callback decrements the count even if the
-        /// request was aborted, and calls callback and progress without a null check, so both must
-        /// be given.
+        /// Download without an abort hook. Abort frees the slot of a sent request, and the finish
+        /// callback then leaves the count alone; callback and progress are called without a null
+        /// check, so both must be given.
         /// </summary>
         public NDCsHttpRequest Download(Uri url, OnNDRequestFinishedDelegate callback, OnNDDownloadProgressDelegate progress, bool isContinue = false, string savepath = "NDHttpTemp\\")
         {
             NDCsHttpRequest csrequest = new NDCsHttpRequest();
             csrequest.abort = (request) =>
             {
-                this.downloadcount -= 1;
+                if (!this.WaitDownloadQueue.Contains(csrequest))
+                    this.downloadcount -= 1;
             };
             OnNDRequestFinishedDelegate realcallback = (req, rep) =>
             {
-                this.downloadcount -= 1;
+                if (!csrequest.isAbort)
+                    this.downloadcount -= 1;
 
                 callback(req, rep);
             };
@@ -137,12 +139,13 @@ namespace HTTPClient.Module
             NDCsHttpRequest csrequest = new NDCsHttpRequest();
             csrequest.abort = (request) =>
             {
-                this.uploadingcount -= 1;
+                if (!this.WaitUploadQueue.Contains(csrequest))
+                    this.uploadingcount -= 1;
             };
 
             int chunk = 0;
             string fileName = Path.GetFileName(filePath);
-            FileStream fs = new FileStream(filePath, FileMode.Open);
+            FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             long fileLength = fs.Length;
             //小文件分片
             if (fileLength < smallSize)
@@ -151,7 +154,8 @@ namespace HTTPClient.Module
                 { 
                     if (rep == null)
                     {
-                        this.uploadingcount -= 1;
+                        if (!csrequest.isAbort)
+                            this.uploadingcount -= 1;
                         callback?.Invoke(req, rep);
                     }
                     else if (!rep.IsSuccess)
@@ -207,18 +211,22 @@ namespace HTTPClient.Module
                 {
                     if (rep == null)
                     {
-                        this.uploadingcount -= 1;
+                        if (!csrequest.isAbort)
+                            this.uploadingcount -= 1;
+                        fs.Close();
                         callback?.Invoke(req, rep);
                     }
                     else if (!rep.IsSuccess)
                     {
+                        fs.Close();
                         callback?.Invoke(req, rep);
                         this.uploadingcount -= 1;
                     }
                     else
                     {
                         // The counter stays taken across all chunks and is released only after the
-                        // last one or on failure; the stream is closed only on the last chunk.
+                        // last one or on failure; the stream is closed after the last one or on
+                        // failure.
                         chunk += 1;
                         if (chunk < count)
                         {
@@ -258,7 +266,8 @@ namespace HTTPClient.Module
             NDCsHttpRequest csrequest = new NDCsHttpRequest();
             csrequest.abort = (request) =>
             {
-                this.downloadcount -= 1;
+                if (!this.WaitDownloadQueue.Contains(csrequest))
+                    this.downloadcount -= 1;
                 abort?.Invoke(request);
             };
             OnNDRequestFinishedDelegate realcallback = (req, rep) =>
@@ -303,13 +312,14 @@ namespace HTTPClient.Module
         {
             NDCsHttpRequest csrequest = new NDCsHttpRequest();
             csrequest.abort = (request) => {
-                this.uploadingcount -= 1;
+                if (!this.WaitUploadQueue.Contains(csrequest))
+                    this.uploadingcount -= 1;
                 abort?.Invoke(request);
             };
 
             int chunk = 0;
             string fileName = Path.GetFileName(filePath);
-            FileStream fs = new FileStream(filePath, FileMode.Open);
+            FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             long fileLength = fs.Length;
             //小文件分片
             if (fileLength < smallSize)
@@ -385,10 +395,12 @@ namespace HTTPClient.Module
                     if (rep == null)
                     {
                         this.uploadingcount -= 1;
+                        fs.Close();
                         callback?.Invoke(req, rep);
                     }
                     else if (!rep.IsSuccess)
                     {
+                        fs.Close();
                         callback?.Invoke(req, rep);
                         this.uploadingcount -= 1;
                     }
