@@ -57,14 +57,13 @@ public class AppConst {
             string destDir = GetBundleValue("Lannerex.PackagePath");
 
             // The destination is wiped first so files removed from the source do not survive the
-            // copy.
-            if (Directory.Exists(destDir))
+            // copy; without a source folder it is kept as it is.
+            if (Directory.Exists(sourceDir) && Directory.Exists(destDir))
             {
                 Directory.Delete(destDir,true);
             }
 
-            // If the temp source folder is missing, nothing is copied and the destination stays
-            // deleted.
+            // If the temp source folder is missing, nothing is copied.
             CopyDirFiles(sourceDir, destDir);
         }
         catch (Exception e)

@@ -47,7 +47,7 @@ namespace Tests.FiveChess
         public void Backward_TakesBackTheLastPlayerAndComputerStonesAndForwardPutsThemBack()
         {
             var ai = new Ai();
-            Assert.Equal(new[] { 7, 7 }, ai.Init(true, 15));
+            Assert.Equal(new[] { 7, 7 }, ai.Init(true));
             Assert.False(ai.CanPlay(7, 7));
             ai.Turn(9, 9);
             int[] reply = ai.Begin();

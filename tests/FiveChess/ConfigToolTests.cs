@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
+using NDPluginsKit.Context;
 using ObsaVia.FiveChess;
 using Tests.Support;
 using UnityEngine;
@@ -22,8 +25,20 @@ namespace Tests.FiveChess
         [Fact]
         public void InitResConfig_FillsTheModelThatTheLoadToolsRead()
         {
+            // A brow of twelve frames, frame i being i + 1 pixels wide.
+            string brow = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(brow + "/package/Image");
+            Directory.CreateDirectory(brow + "/package/Config");
+            File.WriteAllText(brow + "/package/Config/Config.json", "{\"Times\":[" + string.Join(",", Enumerable.Repeat(100, 12)) + "]}");
+            byte[] png = File.ReadAllBytes(TestData.File("image.png"));
+            for (int i = 0; i < 12; i++)
+            {
+                png[19] = (byte)(i + 1);
+                File.WriteAllBytes(brow + $"/package/Image/frame{i:D2}.png", png);
+            }
             string config = Path.GetTempFileName();
-            File.WriteAllText(config, File.ReadAllText(TestData.File("DatasConfig.json")).Replace("{data}", TestData.Dir));
+            File.WriteAllText(config, File.ReadAllText(TestData.File("DatasConfig.json")).Replace("{data}", TestData.Dir)
+                .Replace("\"brow\":{\"loop\":2,\"url\":\"\"}", "\"brow\":{\"loop\":2,\"url\":\"" + brow + ".zip\"}"));
 
             Load(config);
 
@@ -48,9 +63,39 @@ namespace Tests.FiveChess
             Assert.Equal(3, EbLoadAssetTool.GetAiLogoSprite().rect.width);
             Assert.Equal(TestData.Dir + "/scene.bundle", EbLoadAssetTool.GetGameSceneUrl());
 
-            EbLoadAssetTool.GetAiFeedbackInfo("ShortTime", out string text, out _, out _, out _, out string audio);
+            EbLoadAssetTool.GetAiFeedbackInfo("ShortTime", out string text, out int[] times, out Sprite[] frames, out _, out string audio);
             Assert.Equal("Hurry", text);
+            Assert.Equal(12, times.Length);
+            Assert.Equal(Enumerable.Range(1, 12), frames.Select(f => (int)f.rect.width));
             Assert.Equal(TestData.File("tone.wav").Replace('\\', '/'), audio.Replace('\\', '/'));
+        }
+
+        [Fact]
+        public void JsonToolAndCopyPackage_KeepWorkingWhereAPathOrFolderIsMissing()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            JsonTool.CreateJsonFile(dir + "/a/b/c.json");
+            JsonTool.WriteJObject(dir + "/a/b/c.json", JObject.Parse("{\"a\":{\"b\":[1,2]}}"));
+            JObject json = JsonTool.ReadJObject(dir + "/a/b/c.json");
+            Assert.Equal(new[] { 1, 2 }, JsonTool.GetArray<int>(json, "a/b"));
+            Assert.Equal(0, JsonTool.GetValue<int>(json, "a/missing/c"));
+            Assert.Null(JsonTool.GetArray<int>(json, "missing/b"));
+
+            // The game data package is kept while there is no temp copy, and replaced by it once there is.
+            Bundle launched = ApplicationContext.Instance.GetBundle();
+            var bundle = new Bundle();
+            bundle.PutValue("Lannerex.PackageTemp", dir + "/temp");
+            bundle.PutValue("Lannerex.PackagePath", dir + "/package");
+            ApplicationContext.Instance.SetBundle(bundle);
+            Directory.CreateDirectory(dir + "/package");
+            File.WriteAllText(dir + "/package/old.txt", "old");
+            new AppConst().CopyPackage();
+            Assert.True(File.Exists(dir + "/package/old.txt"));
+            Directory.CreateDirectory(dir + "/temp/x");
+            File.WriteAllText(dir + "/temp/x/new.txt", "new");
+            new AppConst().CopyPackage();
+            Assert.Equal(new[] { Path.Combine(dir, "package", "x", "new.txt") }, Directory.GetFiles(dir + "/package", "*", SearchOption.AllDirectories));
+            ApplicationContext.Instance.SetBundle(launched);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ObsaVia.FiveChess;
 using System;
+using System.Linq;
 
 namespace ObsaVia.FiveChess
 {
@@ -36,8 +37,8 @@ public class DlgConfirm : MonoBehaviour
     }
     protected void InitView()
     {         
-        // Lookups are by global scene name, so they can find objects outside this dialog and
-        // return null for inactive or missing ones.
+        // Lookups are by name among this dialog's own objects, and return null for inactive or
+        // missing ones.
         _mImgMask = GetComponent<Image>("ConfirmMaskImage");
         _mImgBg = GetComponent<Image>("Bg");
         _mBtnYes = GetComponent<Button>("ConfirmYesButton");
@@ -104,7 +105,7 @@ public class DlgConfirm : MonoBehaviour
     /// </summary>
     private T GetComponent<T>(string objectName)
     {
-        GameObject playerMain = GameObject.Find(objectName);
+        GameObject playerMain = GetComponentsInChildren<Transform>().Where(t => t.name == objectName).Select(t => t.gameObject).FirstOrDefault();
         if (playerMain == null)
         {
             return default(T);

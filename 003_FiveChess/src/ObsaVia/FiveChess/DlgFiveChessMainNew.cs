@@ -577,7 +577,8 @@ namespace ObsaVia.FiveChess
             if (_btnBackToHome != null) _btnBackToHome.onClick.AddListener(OnBackToHomeClick);
             if (_btnPlayAgain != null) _btnPlayAgain.onClick.AddListener(OnPlayAgainClick);
             if (_btnStartGame != null) _btnStartGame.onClick.AddListener(OnStartGameClick);
-            if (_toggleDifficultySimple != null) _toggleDifficultyMedium.onValueChanged.AddListener(OnToggleValueChanged);
+            if (_toggleDifficultySimple != null) _toggleDifficultySimple.onValueChanged.AddListener(OnToggleValueChanged);
+            if (_toggleDifficultyMedium != null) _toggleDifficultyMedium.onValueChanged.AddListener(OnToggleValueChanged);
             if (_toggleDifficultyHard != null) _toggleDifficultyHard.onValueChanged.AddListener(OnToggleValueChanged);
             if (_toggleBlackChess != null) _toggleBlackChess.onValueChanged.AddListener(OnToggleValueChanged);
             if (_toggleWhiteChess != null) _toggleWhiteChess.onValueChanged.AddListener(OnToggleValueChanged);

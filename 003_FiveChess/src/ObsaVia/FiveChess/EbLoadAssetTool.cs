@@ -215,11 +215,11 @@ namespace ObsaVia.FiveChess
 
                             var animRoot = animDirPath + "/package/Image";
 
-                            // Every non-.meta file in Image is loaded as a frame, in the order
-                            // Directory.GetFiles returns them. That order is not guaranteed to be
-                            // sorted. The frame count follows the loadable files, not the Times
-                            // length.
+                            // Every non-.meta file in Image is loaded as a frame, in name order,
+                            // so frames pair with Times. The frame count follows the loadable
+                            // files, not the Times length.
                             var files = Directory.GetFiles(animRoot);
+                            System.Array.Sort(files, StringComparer.Ordinal);
                             var animArrayList = new List<Sprite>(timeArray.Length);
                             // If the Image folder is empty, animArray stays null even though
                             // timeArray is set.

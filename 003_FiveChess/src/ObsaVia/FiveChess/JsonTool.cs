@@ -71,10 +71,10 @@ namespace ObsaVia.FiveChess
         /// <param name="path"></param>
         public static void CreateJsonFile(string path)
         {
-            // Only the directory up to the first "/" is created, so "Data/a.json" creates "Data".
+            // Every folder of the path is created, so "Data/a/b.json" creates "Data/a".
             // File.Create truncates any existing file, and its handle is disposed at once so the
             // file is not held open.
-            Directory.CreateDirectory(path.Substring(0, path.IndexOf("/")));
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
             File.Create(path).Dispose();
         }
 
@@ -96,6 +96,7 @@ namespace ObsaVia.FiveChess
                 if (token == null)
                 {
                     Debug.LogWarning("JsonTool.GetValue() path{" + path + "}有误");
+                    return default(T);
                 }
             }
 
@@ -112,6 +113,7 @@ namespace ObsaVia.FiveChess
                 if (token == null)
                 {
                     Debug.LogWarning("JsonTool.GetValue() path{" + path + "}有误");
+                    return default(T[]);
                 }
             }
 

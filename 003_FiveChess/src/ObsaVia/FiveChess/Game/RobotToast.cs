@@ -67,12 +67,12 @@ namespace ObsaVia.FiveChess.Game
         }
 
         /// <summary>
-        /// Voice length is clamped to 1..5 s (negative becomes 1) and recorded, so TurnPlayer can
+        /// Voice length is clamped to 1..5 s and recorded, so TurnPlayer can
         /// subtract it from its reminder waits.
         /// </summary>
         private static IEnumerator CloseAiToast(AiToastType type,float length)
         {
-            if (length < 0)
+            if (length < 1)
                 length = 1;
             else if (length > 5) length = 5f;
             SetAudiosLength(type, length);

@@ -22,7 +22,7 @@ namespace ObsaVia.FiveChess.Logic.AI
         /// <param name="comGoFirst"></param>
         /// <param name="boardSize"></param>
         /// <returns></returns>
-        public int[] Init(bool comGoFirst, int boardSize = 16)
+        public int[] Init(bool comGoFirst, int boardSize = 15)
         {
             board = new Board();
             negamax = new Negamax();
