@@ -92,7 +92,7 @@ namespace Tests.quadalia
         }
 
         [Fact]
-        public async System.Threading.Tasks.Task C_MqttOfflineNotice_ReachesTheHandlerForProductStatusZero()
+        public void C_MqttOfflineNotice_ReachesTheHandlerForProductStatusZero()
         {
             using var broker = new LoopbackMqtt();
             var logs = new ConcurrentQueue<string>();
@@ -108,7 +108,8 @@ namespace Tests.quadalia
             Assert.Contains(logs, l => l.Contains("still here"));
 
             EbGameSdk.Instance.Close();
-            Assert.Empty(await broker.Server.GetClientsAsync());
+            // The broker drops the client once it has seen the disconnect.
+            Assert.True(SpinWait.SpinUntil(() => broker.Server.GetClientsAsync().GetAwaiter().GetResult().Count == 0, 5000));
             LogMgr.Instance.SetLogAction(null, null);
         }
 

@@ -79,7 +79,7 @@ namespace ResClassify.Scripts.Service
                 catch (Exception e)
                 {
                     x.OnError(e);
-                    Debug.LogErrorFormat(e.Message);
+                    Debug.LogError(e.Message);
                 }
 
                 // Nothing to cancel: the work has already finished by the time the subscription is
@@ -109,7 +109,7 @@ namespace ResClassify.Scripts.Service
                 catch (Exception e)
                 {
                     x.OnError(e);
-                    Debug.LogErrorFormat(e.Message);
+                    Debug.LogError(e.Message);
                 }
 
                 return Disposable.Empty;
