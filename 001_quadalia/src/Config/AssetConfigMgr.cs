@@ -62,9 +62,9 @@ namespace quadalia.Config
 
 
             // The first element containing the key wins, and later duplicates are ignored.
-            if (fileJObject.TryGetValue("Assets" , out JToken Assetstoken))
+            if (fileJObject.TryGetValue("Assets" , out JToken assetsToken))
             {
-                    foreach (var item in Assetstoken.ToArray())
+                    foreach (var item in assetsToken.ToArray())
                     {
                         // A non-object element in the array makes this throw to the caller.
                         var valueJson = item.ToObject<JObject>();
@@ -98,16 +98,16 @@ namespace quadalia.Config
                 value = string.Empty;return false;
             }
 
-             if (fileJObject.TryGetValue("Assets" , out JToken Assetstoken))
+             if (fileJObject.TryGetValue("Assets" , out JToken assetsToken))
             {
                     
-                    var objects = Assetstoken.ToArray();
+                    var objects = assetsToken.ToArray();
 
                 for (int i = 0; i < objects.Length; i++)
                 {
                     var item = objects[i];
                     var valueJson = item.ToObject<JObject>();
-                    if (valueJson.TryGetValue(assetsKey, out JToken keyitem) && valueJson.TryGetValue(assetsKey, out JToken value1))
+                    if (valueJson.ContainsKey(assetsKey))
                     {
                         // Writes through fileJObject by index so the change lands in the loaded
                         // document. The key is added if absent, and the value is stored as a JSON

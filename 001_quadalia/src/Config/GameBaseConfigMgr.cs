@@ -59,9 +59,9 @@ namespace quadalia.Config
             }
 
             // A missing section or key returns false with an empty value.
-            if (fileJObject.TryGetValue("AppliactionInfo" , out JToken AppliactionInfotoken) && AppliactionInfotoken.ToObject<JObject>().TryGetValue(key, out JToken valueTokn))
+            if (fileJObject.TryGetValue("AppliactionInfo" , out JToken applicationInfoToken) && applicationInfoToken.ToObject<JObject>().TryGetValue(key, out JToken valueToken))
             {
-                value = valueTokn.ToString(); return true;
+                value = valueToken.ToString(); return true;
             }
             value = string.Empty;return false;
         }
@@ -75,7 +75,7 @@ namespace quadalia.Config
 
             // Only keys that already exist are updated, and no new key is ever added. The value is
             // stored as a JSON string.
-            if (fileJObject.TryGetValue("AppliactionInfo" , out JToken AppliactionInfotoken) && AppliactionInfotoken.ToObject<JObject>().TryGetValue(key, out JToken valueTokn))
+            if (fileJObject.TryGetValue("AppliactionInfo" , out JToken applicationInfoToken) && applicationInfoToken.ToObject<JObject>().TryGetValue(key, out JToken valueToken))
                 {
                     fileJObject["AppliactionInfo"][key] = value;
                     return true;

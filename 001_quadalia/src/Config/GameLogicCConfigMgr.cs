@@ -59,9 +59,9 @@ namespace quadalia.Config
 
             // If "GameLogicC" is not an object, ToObject throws out of GetValue instead of
             // returning false.
-            if (fileJObject.TryGetValue("GameLogicC" , out JToken AppliactionInfotoken) && AppliactionInfotoken.ToObject<JObject>().TryGetValue(key, out JToken valueTokn))
+            if (fileJObject.TryGetValue("GameLogicC" , out JToken gameLogicToken) && gameLogicToken.ToObject<JObject>().TryGetValue(key, out JToken valueToken))
             {
-                value = valueTokn.ToString(); return true;
+                value = valueToken.ToString(); return true;
             }
             value = string.Empty;return false;
         }

@@ -62,9 +62,9 @@ namespace quadalia.Config
 
 
             // The first element containing the key wins, and later duplicates are ignored.
-            if (fileJObject.TryGetValue("Txts" , out JToken Assetstoken))
+            if (fileJObject.TryGetValue("Txts" , out JToken txtsToken))
             {
-                    foreach (var item in Assetstoken.ToArray())
+                    foreach (var item in txtsToken.ToArray())
                     {
                         // A non-object element in the array makes this throw to the caller.
                         var valueJson = item.ToObject<JObject>();

@@ -74,15 +74,15 @@ namespace quadalia.HttpClicent
             LogMgr.Instance.DebugLog("----------------------------------- SendOnlineBeat url : " + url.AbsoluteUri);
             // Runs when the request completes. loadFinished receives (false, error text) or (true,
             // response body).
-            HTTPRequest request = new HTTPRequest(url, HTTPMethods.Post, (sendData, reponseData) =>
+            HTTPRequest request = new HTTPRequest(url, HTTPMethods.Post, (sentRequest, response) =>
             {
-                string errMsg = HttpError(sendData);
+                string errMsg = HttpError(sentRequest);
                 if (!string.IsNullOrEmpty(errMsg))
                 {
                     loadFinished(false, errMsg);
                     return;
                 }
-                loadFinished(true, reponseData.DataAsText);
+                loadFinished(true, response.DataAsText);
             });
 
             JsonData jd = JsonData.CreateEmptyObj();

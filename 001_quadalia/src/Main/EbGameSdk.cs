@@ -81,12 +81,12 @@ namespace quadalia.Main
         {
             // The subscription uses _productId from the launch arguments, so Init must have run
             // first.
-            var iscoonect = MqttMgr.Instance.Connect(serverip ,userName , userPwd);
+            var isConnected = MqttMgr.Instance.Connect(serverip ,userName , userPwd);
 
-            if (iscoonect) {
+            if (isConnected) {
                 MqttMgr.Instance.SubscribeToProduct(_productId);
             }
-            return iscoonect;
+            return isConnected;
         }
 
         /// <summary>

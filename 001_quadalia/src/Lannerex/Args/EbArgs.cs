@@ -72,7 +72,7 @@ namespace Lannerex.Args
             try
             {
                 JObject args = JObject.Parse(decodedArgs);
-                _ebArgs = (args as JToken).ToObject<EbArgs>();
+                _ebArgs = args.ToObject<EbArgs>();
                 if (_ebArgs != null) {
                      var path = _ebArgs.ConfigFilePath;   
                      // The host config loads only when ConfigFilePath names an existing file.
