@@ -65,7 +65,6 @@ namespace HTTPModule
                     string url_1 = url.ToString();
                     if (param != null)
                     {
-                        url_1 = url.ToString();
                         int index = 0;
                         foreach (string key in param.Keys)
                         {
@@ -122,7 +121,6 @@ namespace HTTPModule
                     string url_1 = url.ToString();
                     if (param != null)
                     {
-                        url_1 = url.ToString();
                         int index = 0;
                         foreach (string key in param.Keys)
                         {
@@ -192,7 +190,6 @@ namespace HTTPModule
                         string url_1 = url.ToString();
                         if (param != null)
                         {
-                            url_1 = url.ToString();
                             int index = 0;
                             foreach (string key in param.Keys)
                             {

@@ -156,11 +156,11 @@ namespace HTTPModule
                     request.DisableCache = true;
                 }
 
-                request.OnProgress = (HTTPRequest req, int uploaded, int uploadLength) => {
+                request.OnProgress = (HTTPRequest req, int loaded, int loadLength) => {
                     var r = new NDHttpRequest(req);
                     // Example: with 5000 bytes cached, a 3000-byte remainder reports 5000+n of
                     // 8000.
-                    progress(r, downloaded + uploaded, downloaded+uploadLength);
+                    progress(r, downloaded + loaded, downloaded+loadLength);
                 };
             }
         }
@@ -301,8 +301,8 @@ namespace HTTPModule
             get {
                 // This getter does not return the delegate that was set; it calls the library's
                 // current handler directly.
-                return (NDHttpRequest request, int uploaded, int uploadLength)=> {
-                    this.request.OnProgress(this.request, uploaded, uploadLength);
+                return (NDHttpRequest request, int loaded, int loadLength)=> {
+                    this.request.OnProgress(this.request, loaded, loadLength);
                 };
             }set {
                 this.request.OnProgress = (HTTPRequest request, int loaded, int loadLength) =>

@@ -19,7 +19,7 @@ namespace MqttModule
                 {
                     GameObject gameObject = new GameObject("MQTT Delegator");
                     gameObject.hideFlags = HideFlags.HideInHierarchy | HideFlags.HideInInspector;
-                    DontDestroyOnLoad((Object)gameObject);
+                    DontDestroyOnLoad(gameObject);
                     m_instance = gameObject.AddComponent<MqttDelegator>();
                 }
                 return m_instance;

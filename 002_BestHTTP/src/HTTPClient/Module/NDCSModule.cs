@@ -63,10 +63,10 @@ namespace HTTPClient.Module
                 // getter must be called on the main thread, as it creates Unity objects.
                 if (m_instance == null)
                 {
-                    GameObject Container = new GameObject("CS HTTP Delegator");
-                    Container.hideFlags = HideFlags.HideAndDontSave;
-                    DontDestroyOnLoad(Container);
-                    m_instance = Container.AddComponent<NDCSModule>();
+                    GameObject container = new GameObject("CS HTTP Delegator");
+                    container.hideFlags = HideFlags.HideAndDontSave;
+                    DontDestroyOnLoad(container);
+                    m_instance = container.AddComponent<NDCSModule>();
                 }
                 return m_instance;
             }
@@ -174,8 +174,8 @@ namespace HTTPClient.Module
                 OnNDUploadProgressDelegate realprogress = (req, uploaded, upload) =>
                 {
                     //当前分块大小
-                    long Currentsegsize = upload - fileLength;
-                    progress?.Invoke(req, uploaded - Currentsegsize, fileLength);
+                    long currentSegmentSize = upload - fileLength;
+                    progress?.Invoke(req, uploaded - currentSegmentSize, fileLength);
                 };
 
                 smallUpload(csrequest, url, fs, fileName, dstPath, scope, realcallback, realprogress, true);
@@ -200,8 +200,8 @@ namespace HTTPClient.Module
                     prevUploaded = uploaded;
 
                     //当前分块大小
-                    long Currentsegsize = upload - chunkSize;
-                    progress?.Invoke(req, uploaded - Currentsegsize + chunkCopy * separateSize, fileLength);
+                    long currentSegmentSize = upload - chunkSize;
+                    progress?.Invoke(req, uploaded - currentSegmentSize + chunkCopy * separateSize, fileLength);
                 };
 
                 OnNDRequestFinishedDelegate inlinecallback = null;
@@ -355,8 +355,8 @@ namespace HTTPClient.Module
                         return;
                     }
                     //当前分块大小
-                    long Currentsegsize = upload - fileLength;
-                    progress?.Invoke(req, uploaded - Currentsegsize, fileLength);
+                    long currentSegmentSize = upload - fileLength;
+                    progress?.Invoke(req, uploaded - currentSegmentSize, fileLength);
                 };
 
                 smallUpload(csrequest, url, fs, fileName, dstPath, scope, realcallback, realprogress, true);
@@ -381,8 +381,8 @@ namespace HTTPClient.Module
                     prevUploaded = uploaded;
 
                     //当前分块大小
-                    long Currentsegsize = upload - chunkSize;
-                    progress?.Invoke(req, uploaded - Currentsegsize + chunkCopy * separateSize, fileLength);
+                    long currentSegmentSize = upload - chunkSize;
+                    progress?.Invoke(req, uploaded - currentSegmentSize + chunkCopy * separateSize, fileLength);
                 };
 
                 OnNDRequestFinishedDelegate inlinecallback = null;
