@@ -39,10 +39,7 @@ namespace ObsaVia.FiveChess.Logic.AI
                     // draw.
                     var item = Open26.Init(boardSize, -1);
                     board.Init(boardSize, item.Data);
-                    var logicPosition = ConverterToLogicPosition(item.x, item.y);
-                    int logicX = logicPosition[0];
-                    int logicY = logicPosition[1];
-                    return new int[] { logicX, logicY };
+                    return ConverterToLogicPosition(item.x, item.y);
 
                 }
                 else
@@ -50,10 +47,7 @@ namespace ObsaVia.FiveChess.Logic.AI
                     var item = Open26.Init(boardSize, -1);
                     board.Init(boardSize, item.Data);
 
-                    var logicPosition = ConverterToLogicPosition(item.x, item.y);
-                    int logicX = logicPosition[0];
-                    int logicY = logicPosition[1];
-                    return new int[] { logicX, logicY };
+                    return ConverterToLogicPosition(item.x, item.y);
                 }
             }
             else
@@ -86,14 +80,8 @@ namespace ObsaVia.FiveChess.Logic.AI
             // The AI's move is recorded on its board before it is returned.
             board.Put(item, Role.Com);
 
-            int x = item[0];
-            int y = item[1];
-
-            var logicPosition = ConverterToLogicPosition(x, y);
-            int logicX = logicPosition[0];
-            int logicY = logicPosition[1];
             //棋面放子
-            return new int[] { logicX, logicY };
+            return ConverterToLogicPosition(item[0], item[1]);
         }
 
         /// <summary>
@@ -105,9 +93,7 @@ namespace ObsaVia.FiveChess.Logic.AI
         {
             // The human's move arrives in logic coordinates and is stored in computer coordinates.
             var comPosition = ConverterToComputerPosition(x, y);
-            var computerX = comPosition[0];
-            var computerY = comPosition[1];
-            Set(computerX, computerY, Role.Hum);
+            Set(comPosition[0], comPosition[1], Role.Hum);
         }
 
         /// <summary>
@@ -144,12 +130,7 @@ namespace ObsaVia.FiveChess.Logic.AI
             List<int[]> reversely_result = new List<int[]>();
             foreach (var item in result)
             {
-                int x = item[0];
-                int y = item[1];
-                var logicPosition = ConverterToLogicPosition(x, y);
-                var logicX = logicPosition[0];
-                var logicY = logicPosition[1];
-                reversely_result.Add(new int[] { logicX, logicY });
+                reversely_result.Add(ConverterToLogicPosition(item[0], item[1]));
             }
             return reversely_result;
         }
@@ -186,10 +167,8 @@ namespace ObsaVia.FiveChess.Logic.AI
             foreach (var item in result)
             {
                 var logicPosition = ConverterToLogicPosition(item[0], item[1]);
-                var logicX = logicPosition[0];
-                var logicY = logicPosition[1];
-                item[0] = logicX;
-                item[1] = logicY;
+                item[0] = logicPosition[0];
+                item[1] = logicPosition[1];
             }
             return result;
         }
@@ -204,9 +183,7 @@ namespace ObsaVia.FiveChess.Logic.AI
         {
             var computerPosition = ConverterToComputerPosition(x, y);
 
-            var computerX = computerPosition[0];
-            var computerY = computerPosition[1];
-            return board.CanPlace(computerX, computerY);
+            return board.CanPlace(computerPosition[0], computerPosition[1]);
 
         }
 
@@ -250,25 +227,16 @@ namespace ObsaVia.FiveChess.Logic.AI
             var result = Win.IsWin(this.board.board, item, role, out direction, out List<int[]> result_crossPosList);
 
             //坐标转换
-            var resultCurrentPositionLogicPostion = ConverterToLogicPosition(result.CurrentPosition[0], result.CurrentPosition[1]);
-            var resultCurrentChessX = resultCurrentPositionLogicPostion[0];
-            var resultCurrentChessY = resultCurrentPositionLogicPostion[1];
+            var resultCurrentLogicPosition = ConverterToLogicPosition(result.CurrentPosition[0], result.CurrentPosition[1]);
             result.CurrentPosition = new Board.Item()
             {
-                resultCurrentChessX,
-                resultCurrentChessY
+                resultCurrentLogicPosition[0],
+                resultCurrentLogicPosition[1]
             };
             List<int[]> logic_result_crossPosList = new List<int[]>();
             foreach (var item_crossPosition in result_crossPosList)
             {
-                var positon = ConverterToLogicPosition(item_crossPosition[0], item_crossPosition[1]);
-                logic_result_crossPosList.Add(
-                    new int[]
-                    {
-                        positon[0],
-                        positon[1]
-                    }
-                    );
+                logic_result_crossPosList.Add(ConverterToLogicPosition(item_crossPosition[0], item_crossPosition[1]));
             }
             // The winning line is sorted along its axis: by x for direction 1, and by y for the
             // others. Any other direction returns an empty list.

@@ -19,12 +19,12 @@ namespace ObsaVia.FiveChess.Logic.AI
             List<List<int>> result = new List<List<int>>();
             for (int i = 0; i < w; i++)
             {
-                List<int> scape = new List<int>();
+                List<int> row = new List<int>();
                 for (int j = 0; j < h; j++)
                 {
-                    scape.Add(0);
+                    row.Add(0);
                 }
-                result.Add(scape);
+                result.Add(row);
             }
             return result;
         }
