@@ -51,14 +51,14 @@ public class Launcher : MonoBehaviour
     /// </summary>
     private T GetComponent<T>(string objectName)
     {
-        GameObject playerMain = GameObject.Find(objectName);
-        if (playerMain == null)
+        GameObject found = GameObject.Find(objectName);
+        if (found == null)
         {
             return default(T);
         }
         else
         {
-            return playerMain.GetComponent<T>();
+            return found.GetComponent<T>();
         }
     }
 
@@ -110,10 +110,10 @@ public class Launcher : MonoBehaviour
 
             try
             {
-                string configPaths = Application.streamingAssetsPath + @"/Config/ServerConfig.json";
-                if (File.Exists(configPaths))
+                string serverConfigPath = Application.streamingAssetsPath + @"/Config/ServerConfig.json";
+                if (File.Exists(serverConfigPath))
                 {
-                    string json = File.ReadAllText(configPaths);
+                    string json = File.ReadAllText(serverConfigPath);
                     JObject jb = JObject.Parse(json);
 
                     if (args != null)
@@ -138,7 +138,6 @@ public class Launcher : MonoBehaviour
                     }
                     Debug.Log("==========> beatSeconds: 60");
                     _isGameSdk = true;
-                    var tt=jb["MMOServerIp"]?.ToString();
                     
 
                 }
@@ -211,8 +210,7 @@ public class Launcher : MonoBehaviour
         }
 
 
-        // Throws when AppArgs was set from SDK arguments that lack a guid? No: only reads
-        // PackageGuid, which may be null and then prints empty.
+        // Only reads PackageGuid, which may be null and then prints empty.
         Debug.Log("20191223配置文件guid：" + EbConfigTool.AppArgs.PackageGuid);
 
     }
@@ -238,7 +236,7 @@ public class Launcher : MonoBehaviour
                 RenameFile(localPath, newPath);
                 if (File.Exists(newPath))
                 {
-                    CompressZipFile(newPath, AppConst.AppArgs.PackagePath);
+                    ExtractZipFile(newPath, AppConst.AppArgs.PackagePath);
 
                 }
             }
@@ -268,7 +266,7 @@ public class Launcher : MonoBehaviour
     /// </summary>
     /// <param name="zipPath"></param>
     /// <param name="destDirPath"></param>
-    public void CompressZipFile(string zipPath, string destDirPath)
+    public void ExtractZipFile(string zipPath, string destDirPath)
     {
         if (!File.Exists(zipPath))
         {

@@ -112,7 +112,7 @@ namespace Tests.FiveChess
             string package = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(package);
             File.Copy(Path.Combine(shipped, "ResManagerCache", "blank-brow", "blank.gzip"), package + "/blank.gzip");
-            EbLoadAssetTool.CompressZipFile(package + "/blank.gzip");
+            EbLoadAssetTool.ExtractZipFile(package + "/blank.gzip");
             Assert.NotEmpty(JsonTool.ReadJObject(package + "/blank/package/Config/Config.json")["Times"]);
             Assert.NotNull(LoadTool.LoadSprite(Directory.GetFiles(package + "/blank/package/Image")[0]));
         }

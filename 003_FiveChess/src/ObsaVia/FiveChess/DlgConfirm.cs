@@ -105,14 +105,14 @@ public class DlgConfirm : MonoBehaviour
     /// </summary>
     private T GetComponent<T>(string objectName)
     {
-        GameObject playerMain = GetComponentsInChildren<Transform>().Where(t => t.name == objectName).Select(t => t.gameObject).FirstOrDefault();
-        if (playerMain == null)
+        GameObject found = GetComponentsInChildren<Transform>().Where(t => t.name == objectName).Select(t => t.gameObject).FirstOrDefault();
+        if (found == null)
         {
             return default(T);
         }
         else
         {
-            return playerMain.GetComponent<T>();
+            return found.GetComponent<T>();
         }
     }
 

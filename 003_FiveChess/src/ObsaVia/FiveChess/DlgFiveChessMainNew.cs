@@ -155,7 +155,7 @@ namespace ObsaVia.FiveChess
             _lobbyAssetResPath = Application.dataPath + "/LobbyAssetRes/Texture/FiveChess/";
             InitView();
             InitListener();
-            SetMusicButtonStatic(false);
+            SetMusicButtonStatus(false);
             RobotToast.Init(_textAiToast, _tAiToast, _aniBrow);
             if (_dlgConfirm == null)
             {
@@ -200,7 +200,7 @@ namespace ObsaVia.FiveChess
                             // Config "Times" entries are in milliseconds and become seconds here.
                             // For example, 50 becomes 0.05, which is raised to the 0.08 floor,
                             // while 120 stays at 0.12.
-                            var t = Convert.ToDouble(times[i]) / 1000.0d * 1.0d;
+                            var t = Convert.ToDouble(times[i]) / 1000.0d;
                             if (t <= 0.08d)
                             {
                                 // Every frame time is at least 0.08 seconds. Zero, negative or
@@ -376,11 +376,11 @@ namespace ObsaVia.FiveChess
             // The bundle path is resolved from the asset config by guid. Only the first loaded
             // asset is instantiated, and only if it is a GameObject. UnloadAllAssetBundles(false)
             // then releases every loaded bundle while keeping objects already created from them.
-            var v = AssetBundle.LoadFromFile(path);
-            if (v == null) return;
-            var luaFileObj = v.LoadAllAssets();
-            if (luaFileObj.Length == 0) return;
-            Instantiate(luaFileObj[0] as GameObject);
+            var bundle = AssetBundle.LoadFromFile(path);
+            if (bundle == null) return;
+            var assets = bundle.LoadAllAssets();
+            if (assets.Length == 0) return;
+            Instantiate(assets[0] as GameObject);
             AssetBundle.UnloadAllAssetBundles(false);
         }
 
@@ -733,7 +733,7 @@ namespace ObsaVia.FiveChess
         /// </summary>
         private void OnMusicCloseClick()
         {
-            SetMusicButtonStatic(true);
+            SetMusicButtonStatus(true);
         }
 
         /// <summary>
@@ -741,7 +741,7 @@ namespace ObsaVia.FiveChess
         /// </summary>
         private void OnMusicOpenClick()
         {
-            SetMusicButtonStatic(false);
+            SetMusicButtonStatus(false);
         }
 
         private void OnChessConfirmYesClick()
@@ -931,7 +931,7 @@ namespace ObsaVia.FiveChess
         /// <summary>
         /// 设置静音
         /// </summary>
-        private void SetMusicButtonStatic(bool close)
+        private void SetMusicButtonStatus(bool close)
         {
             if (_btnMusicOpen != null)
             {
@@ -955,7 +955,7 @@ namespace ObsaVia.FiveChess
 
             // The mute state is passed to MainLoopResource before background audio is paused or
             // played, so effect sounds follow the same setting.
-            MainLoopResource.SetAudioStatic(close);
+            MainLoopResource.SetAudioStatus(close);
             if (close)
             {
                 MainLoopResource.PauseBackgroundAudio();

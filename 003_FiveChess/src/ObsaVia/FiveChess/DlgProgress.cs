@@ -212,7 +212,7 @@ namespace ObsaVia.FiveChess
                     if (info.LocalPath.EndsWith(".gzip"))
                     {
                         objData.assetPath = info.LocalPath.Substring(0, info.LocalPath.LastIndexOf(".", StringComparison.Ordinal));
-                        EbLoadAssetTool.CompressZipFile( info.LocalPath);
+                        EbLoadAssetTool.ExtractZipFile( info.LocalPath);
                     }
                     EbConfigTool.assetConfigModel.dicPaths.Remove(objData.assetGuid);
                     EbConfigTool.assetConfigModel.dicPaths.Add(objData.assetGuid, objData.assetPath);
@@ -269,7 +269,7 @@ namespace ObsaVia.FiveChess
                     if (count >= 1)
                     {
                         _slider.value = 1;
-                        _textProgress.text = (int) (100) + "%";
+                        _textProgress.text = 100 + "%";
                         SceneManager.LoadSceneAsync("Main");
                     }
                 });
@@ -287,10 +287,10 @@ namespace ObsaVia.FiveChess
             var mainCanvas = GameObject.FindWithTag("MainCanvas");
             if (mainCanvas != null)
             {
-                var dlgFivechesMain = mainCanvas.GetComponentInChildren<DlgFiveChessMainNew>();
-                if (dlgFivechesMain != null)
+                var dlgFiveChessMain = mainCanvas.GetComponentInChildren<DlgFiveChessMainNew>();
+                if (dlgFiveChessMain != null)
                 {
-                    return dlgFivechesMain;
+                    return dlgFiveChessMain;
                 }
             }
             return null;

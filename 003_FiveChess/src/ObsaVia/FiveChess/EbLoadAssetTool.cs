@@ -520,7 +520,7 @@ namespace ObsaVia.FiveChess
             // With any other count, a null path is passed on and the callback receives null.
             if (chessData != null && chessData.Count == 2)
             {
-                localPath = isBlack ? chessData[0]["resource"][UrlKey].ToString() : chessData[1]["resource"][UrlKey].ToString();
+                localPath = isBlack ? chessData[0][ChessDataType.ChessResource][UrlKey].ToString() : chessData[1][ChessDataType.ChessResource][UrlKey].ToString();
             }
 
             GetGameObjectFromAb(localPath, action);
@@ -646,15 +646,15 @@ namespace ObsaVia.FiveChess
         }
         #endregion
 
-        public static void CompressZipFile(string zipPath)
+        public static void ExtractZipFile(string zipPath)
         {
             // The target folder is the zip path with its last extension removed, so "a/b/anim.zip"
             // becomes "a/b/anim". GetAiFeedbackInfo derives the same folder for brow archives.
             var destDirPath = zipPath.Substring(0, zipPath.LastIndexOf(".", StringComparison.Ordinal));
-            CompressZipFile(zipPath, destDirPath);
+            ExtractZipFile(zipPath, destDirPath);
         }
 
-        private static void CompressZipFile(string zipPath, string destDirPath)
+        private static void ExtractZipFile(string zipPath, string destDirPath)
         {
             FastZip fast = new FastZip();
             try

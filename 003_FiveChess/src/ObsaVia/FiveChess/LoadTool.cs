@@ -150,7 +150,7 @@ namespace ObsaVia.FiveChess
                                      if (texture != null)
                                      {
                                          //创建Texture材质到Image上
-                                         Sprite renderImage = Sprite.Create(texture as Texture2D, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+                                         Sprite renderImage = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
                                          // This pivot is Vector2.zero (bottom-left), unlike the
                                          // centred pivot used for local sprites.
                                          image.sprite = renderImage;

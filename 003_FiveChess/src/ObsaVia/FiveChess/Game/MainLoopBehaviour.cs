@@ -17,7 +17,7 @@ namespace ObsaVia.FiveChess.Game
 
         public State GameState { get; private set; } = State.Over;
 
-        public int RemainUndoSteps { get; set; }= 999;
+        public int RemainUndoSteps { get; set; }= MainLoopConfig.MaxUndoSteps;
 
         public bool IsPause { get; set; } = false;
 
@@ -64,7 +64,7 @@ namespace ObsaVia.FiveChess.Game
             _firstGo = firstGo;
             // Set before the first yield so clicks are blocked or allowed from the start.
             GameState = _firstGo == FirstGo.PlayerFirst ? State.PlayerGo : State.ComputerGo;
-            RemainUndoSteps = 999;
+            RemainUndoSteps = MainLoopConfig.MaxUndoSteps;
             PlayerUsedSteps = 0;
             DlgFiveChessMainNew.Instance.SetPlayStepText();
             PcUsedSteps = 0;
@@ -131,8 +131,8 @@ namespace ObsaVia.FiveChess.Game
                 var b = EdTransBoundsMgr.Instance.GetBounds(crossPoint.transform);
                 var crossY = b.size.y;
                 var b1 = EdTransBoundsMgr.Instance.GetBounds(whiteChess.transform);
-                var blackChessSz = b1.size.y / 2;
-                _whiteChessY = crossY + blackChessSz;
+                var whiteChessSz = b1.size.y / 2;
+                _whiteChessY = crossY + whiteChessSz;
             }
         }
 
@@ -435,7 +435,7 @@ namespace ObsaVia.FiveChess.Game
             if (Input.GetMouseButtonDown(0))
             {
                 var mask = LayerMask.GetMask(MainLoopConfig.CrossLayerName);
-                FiveChessBaseFunction.CamareRaycast(Camera.main, Input.mousePosition, out var obj, mask);
+                FiveChessBaseFunction.CameraRaycast(Camera.main, Input.mousePosition, out var obj, mask);
                 if (obj != null)
                 {
                     var cross = obj.GetComponent<CrossPoint>();

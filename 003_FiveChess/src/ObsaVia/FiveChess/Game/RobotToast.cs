@@ -26,7 +26,7 @@ namespace ObsaVia.FiveChess.Game
         
         private static AnimationController _aniBrow;
 
-        private static int _playerTime;
+        private static int _playerTurn;
 
         private static FeedbackModel GetConfig(AiToastType toastType)
         {
@@ -126,12 +126,12 @@ namespace ObsaVia.FiveChess.Game
             _aniBrow = aniBrow;
             // Int32.MinValue starts the turn counter; TurnPlayer increments it, so every turn has
             // a distinct number.
-            _playerTime = Int32.MinValue;
+            _playerTurn = Int32.MinValue;
         }
 
         public static void Reset()
         {
-            _playerTime = Int32.MinValue;
+            _playerTurn = Int32.MinValue;
         }
 
         public static IEnumerator Start()
@@ -151,8 +151,8 @@ namespace ObsaVia.FiveChess.Game
             // Cleared so voice lengths from the last turn do not shorten this turn's waits.
             AudiosLength.Clear();
             _curToastType = AiToastType.TurnPlayer;
-            _playerTime++;
-            var time = _playerTime;
+            _playerTurn++;
+            var turn = _playerTurn;
             yield return PlayNormal(AiToastType.TurnPlayer);
             float wait;
             var shortTime = GetConfig(AiToastType.ShortTime);
@@ -164,7 +164,7 @@ namespace ObsaVia.FiveChess.Game
                 if (wait <= 0) wait = 0.5f;
                 yield return new WaitForSeconds(wait);
                 // Stops once any other remark has played or a newer turn has begun.
-                if (CheckTurnPlayer(time)) yield break;
+                if (CheckTurnPlayer(turn)) yield break;
                 yield return Play(shortTime,AiToastType.TurnPlayer);
             }
             var longTime = GetConfig(AiToastType.LongTime);
@@ -176,7 +176,7 @@ namespace ObsaVia.FiveChess.Game
                 if (wait > 0)
                 {
                     yield return new WaitForSeconds(wait);
-                    if (CheckTurnPlayer(time)) yield break;
+                    if (CheckTurnPlayer(turn)) yield break;
                     yield return Play(longTime, AiToastType.TurnPlayer);
                 }
             }
@@ -188,7 +188,7 @@ namespace ObsaVia.FiveChess.Game
             if (wait > 0)
             {
                 yield return new WaitForSeconds(wait);
-                if (CheckTurnPlayer(time)) yield break;
+                if (CheckTurnPlayer(turn)) yield break;
                 yield return Play(tiredTime, AiToastType.TurnPlayer);
                 // Runs until a new remark or turn ends it through CheckTurnPlayer.
                 while (true)
@@ -196,15 +196,15 @@ namespace ObsaVia.FiveChess.Game
                     wait = tiredIntervalTime - GetAudiosLength(AiToastType.TurnPlayer);
                     if (wait <= 0) wait = 0.5f;
                     yield return new WaitForSeconds(wait);
-                    if (CheckTurnPlayer(time)) yield break;
+                    if (CheckTurnPlayer(turn)) yield break;
                     yield return Play(tiredTime, AiToastType.TurnPlayer);
                 }
             }
         }
 
-        private static bool CheckTurnPlayer(int time)
+        private static bool CheckTurnPlayer(int turn)
         {
-            return _curToastType != AiToastType.TurnPlayer || time != _playerTime;
+            return _curToastType != AiToastType.TurnPlayer || turn != _playerTurn;
         }
 
         public static IEnumerator TurnAi()

@@ -9,11 +9,11 @@ namespace ObsaVia.FiveChess.Logic
         /// 从相机向屏幕点发射射线 返回命中的物体
         /// </summary>
         /// <param name="camera"></param>
-        /// <param name="intPutScreenPoint"></param>
+        /// <param name="inputScreenPoint"></param>
         /// <param name="hitObj"></param>
         /// <param name="layerMask"></param>
-        /// <param name="nDstn">射线距离 为0时使用默认距离</param>
-        public static bool CamareRaycast(Camera camera, Vector3 intPutScreenPoint, out GameObject hitObj, LayerMask layerMask, int nDstn = 0)
+        /// <param name="distance">射线距离 为0时使用默认距离</param>
+        public static bool CameraRaycast(Camera camera, Vector3 inputScreenPoint, out GameObject hitObj, LayerMask layerMask, int distance = 0)
         {
             Vector3 worldPoint = Vector3.zero;
             hitObj = null;
@@ -22,11 +22,11 @@ namespace ObsaVia.FiveChess.Logic
                 return false;
             }
 
-            Ray ray = camera.ScreenPointToRay(intPutScreenPoint);
+            Ray ray = camera.ScreenPointToRay(inputScreenPoint);
 
             // A distance of 0 means MainLoopConfig.RaycastDistance is used.
-            float rayDistance = nDstn;
-            if (nDstn == 0)
+            float rayDistance = distance;
+            if (distance == 0)
             {
                 rayDistance = MainLoopConfig.RaycastDistance;
             }

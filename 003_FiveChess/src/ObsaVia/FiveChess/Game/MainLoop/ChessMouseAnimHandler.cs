@@ -17,7 +17,7 @@ namespace ObsaVia.FiveChess.Game.MainLoop
 
         private void Awake()
         {
-            StartCoroutine(SetPlayStatic());
+            StartCoroutine(SetPlayStatus());
         }
 
         private void OnMouseEnter()
@@ -39,7 +39,7 @@ namespace ObsaVia.FiveChess.Game.MainLoop
         /// Mouse events that arrive in the first second, while the piece is still settling, are
         /// ignored.
         /// </summary>
-        private IEnumerator SetPlayStatic()
+        private IEnumerator SetPlayStatus()
         {
             yield return new WaitForSeconds(1);
 

@@ -476,7 +476,7 @@ namespace ObsaVia.FiveChess.Game.MainLoop
         /// One switch mutes both music and effect or voice sounds. It does not stop clips that are
         /// already playing.
         /// </summary>
-        public static void SetAudioStatic(bool close)
+        public static void SetAudioStatus(bool close)
         {
             _musicClose = close;
             _audioClose = close;
