@@ -35,18 +35,18 @@ namespace ResClassify.Scripts.HttpEngine
         {
             // The callback runs once the request finishes; every path ends the observer with
             // either OnError or OnNext followed by OnCompleted.
-            var httpRequest = new HTTPRequest(new Uri(url), (httpRequest2, response) =>
+            var httpRequest = new HTTPRequest(new Uri(url), (finishedRequest, response) =>
             {
                 ErrorMsgInfo errorMsgInfo;
                 // Transport failures and non-success status codes are reported as ErrorMsgInfo, so
                 // subscribers get the status code and any parsed error body.
-                if (IsRequestError(httpRequest2, out errorMsgInfo))
+                if (IsRequestError(finishedRequest, out errorMsgInfo))
                 {
                     o.OnError(errorMsgInfo);
                     return;
                 }
 
-                var jsonResp = GetSuccessResponse(httpRequest2);
+                var jsonResp = GetSuccessResponse(finishedRequest);
                 // A string result is handed over as the raw response text and never goes through
                 // the converter.
                 if (typeof(T) == typeof(string))
@@ -132,7 +132,7 @@ namespace ResClassify.Scripts.HttpEngine
                     }
 
                     // Every field value goes through ToString, so a null value throws here.
-                    foreach (var field in (Dictionary<string, object>)methodInfo.FieldParameterMap)
+                    foreach (var field in methodInfo.FieldParameterMap)
                     {
                         request.AddField(field.Key, field.Value.ToString());
                     }
